@@ -1,0 +1,14 @@
+namespace ZENMEREX.NVivo.Plugins.SurveyMonkey.Interface.Core
+{
+    public enum SurveyMonkeyQuestionType
+    {
+        SingleChoice,
+        MultipleChoice,
+        Matrix,
+        OpenEnded,
+        Demographic,
+        Date,
+        Time,
+        Presentation
+    }
+}
