@@ -752,13 +752,15 @@ namespace ZENMEREX.Tools.N6Exporter
 						myXmlTextWriter.WriteStartElement(XML_TAG_ERROR);
 						myXmlTextWriter.WriteElementString(XML_TAG_ERROR_CODE, 
 							errorMsg[0].ToString());
-						myXmlTextWriter.WriteElementString(XML_TAG_ERROR_ITEM_1, 
-							EncodeForXml(errorMsg[1].ToString()));
+						myXmlTextWriter.WriteStartElement(XML_TAG_ERROR_ITEM_1);
+						myXmlTextWriter.WriteRaw(EncodeForXml(errorMsg[1].ToString()));
+						myXmlTextWriter.WriteEndElement();
 						
 						if(errorMsg[2] != null)
 						{
-							myXmlTextWriter.WriteElementString(XML_TAG_ERROR_ITEM_2, 
-								EncodeForXml(errorMsg[2].ToString()));
+							myXmlTextWriter.WriteStartElement(XML_TAG_ERROR_ITEM_2);
+							myXmlTextWriter.WriteRaw(EncodeForXml(errorMsg[2].ToString()));
+							myXmlTextWriter.WriteEndElement();
 						}
 
 						myXmlTextWriter.WriteStartElement(XML_TAG_ERROR_MESSAGE);
@@ -779,12 +781,15 @@ namespace ZENMEREX.Tools.N6Exporter
 				try
 				{
 					bool outOfSpace = false;
-					DriveInfo di = new DriveInfo(
-						myOutputFilename.Substring(0,1));
-
-					if(di.AvailableFreeSpace < DUMMY_FILE_SIZE)
+					if(myOutputFilename.Length > 2 && myOutputFilename[1] == ':')
 					{
-						outOfSpace = true;
+						DriveInfo di = new DriveInfo(
+							myOutputFilename.Substring(0,1));
+
+						if(di.AvailableFreeSpace < DUMMY_FILE_SIZE)
+						{
+							outOfSpace = true;
+						}
 					}
 
 					// Deleting the reserve file first frees space so the small error document can
@@ -800,16 +805,17 @@ namespace ZENMEREX.Tools.N6Exporter
 					if(outOfSpace)
 					{
 						myXmlTextWriter.WriteElementString(XML_TAG_ERROR_CODE, 
-							EncodeForXml(ERROR_CODE_OUT_OF_DISK_SPACE.ToString()));
+							ERROR_CODE_OUT_OF_DISK_SPACE.ToString());
 						myXmlTextWriter.WriteElementString(XML_TAG_ERROR_MESSAGE, 
-							EncodeForXml(ERROR_MESSAGE_OUT_OF_DISK_SPACE));
+							ERROR_MESSAGE_OUT_OF_DISK_SPACE);
 					}
 					else
 					{
 						myXmlTextWriter.WriteElementString(XML_TAG_ERROR_CODE, 
-							EncodeForXml(ERROR_CODE_UNEXPECTED_EXCEPTION.ToString()));
-						myXmlTextWriter.WriteElementString(XML_TAG_ERROR_MESSAGE, 
-							EncodeForXml(ex.Message));
+							ERROR_CODE_UNEXPECTED_EXCEPTION.ToString());
+						myXmlTextWriter.WriteStartElement(XML_TAG_ERROR_MESSAGE);
+						myXmlTextWriter.WriteRaw(EncodeForXml(ex.Message));
+						myXmlTextWriter.WriteEndElement();
 					}
 
 					myXmlTextWriter.WriteEndElement();
@@ -959,8 +965,8 @@ namespace ZENMEREX.Tools.N6Exporter
 					//first line is description
 					for(int i = 0 ; i < (int)docOffsets[0] ; i++)
 					{
-						docDescription = docDescription + docSR.ReadLine() + 
-							Environment.NewLine;
+						docDescription = docDescription + (i > 0 ? Environment.NewLine : string.Empty) + 
+							docSR.ReadLine();
 					}
 
 					int currOffset = 0;
@@ -1036,8 +1042,8 @@ namespace ZENMEREX.Tools.N6Exporter
 			myXmlTextWriter.WriteRaw(EncodeForXml(docName));
 			myXmlTextWriter.WriteEndElement();
 
-			// The description keeps the newline added to every line, so it equals the marker only
-			// when the description spans zero lines; otherwise the marker text is exported.
+			// Description lines are joined by newlines, so a one-line "* No Description" marker
+			// matches and no description is exported.
 			if(docDescription != NUDIST_NO_DESCRIPTION)
 			{
 				myXmlTextWriter.WriteStartElement(XML_TAG_DESCRIPTION);

@@ -1,0 +1,33 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Tests
+{
+    // Starts one of the suite's programs as its user does: `MONO_IOMAP=all mono <exe> <args>`.
+    static class ProgramRunner
+    {
+        public static string Exe(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name + ".exe");
+
+        public static (int ExitCode, string Output) Run(string exeName, params string[] args)
+        {
+            var info = new ProcessStartInfo("mono")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.Arguments = "\"" + Exe(exeName) + "\"";
+            foreach (string arg in args)
+                info.Arguments += " \"" + arg + "\"";
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                return (process.ExitCode, output);
+            }
+        }
+    }
+}
