@@ -6,8 +6,6 @@ using System.ComponentModel;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
-using Infragistics.Win.UltraWinToolbars;
-using Infragistics.Win.UltraWinGrid;
 
 #endregion // Using directives
 
