@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using ZENMEREX.NVivo.Plugins.Evernote.Interface.Core.DAL;
 using ZENMEREX.NVivo.Plugins.Evernote.Interface.Core.DTO;
-using ZENMEREX.NVivo.Plugins.Evernote.Interface.Core.DTO.Media;
 
 namespace ZENMEREX.Tools.ImportConverters
 {

@@ -167,8 +167,7 @@ public class EvernoteConverterHelper
             var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Parse, XmlResolver = null };
 
             // The total is the number of source metadata entries. The loop advances progress by
-            // the number of infos per note, so the reported value can exceed or fall short of this
-            // total.
+            // one for each converted note.
             int totalNoOfItemsToProcess = aSourceMetadataList == null ? 0 : aSourceMetadataList.Count();
             int currentProgressValue = 0;
             // 0.1% complete
@@ -177,94 +176,102 @@ public class EvernoteConverterHelper
                 return new Dictionary<Note, List<EvernoteInterchangeInfo>>();
             }
 
-            using (var reader = XmlReader.Create(aFileName, readerSettings))
+            try
             {
-                while (reader.Read())
+                using (var reader = XmlReader.Create(aFileName, readerSettings))
                 {
-                    reader.MoveToContent();
-                    if (reader.IsStartElement())
+                    while (reader.Read())
                     {
-                        var nodeName = reader.Name;
-                        if (nodeName == ENEX_NOTE)
+                        reader.MoveToContent();
+                        if (reader.IsStartElement())
                         {
-                            Note note = null;
-                            try
+                            var nodeName = reader.Name;
+                            if (nodeName == ENEX_NOTE)
                             {
-                                // ReadSubtree limits the note parser to this <note> element.
-                                // Closing that subreader leaves the outer reader on the note's end
-                                // tag, so the outer loop continues with the next note.
-                                note = CreateEvernoteContent(reader.ReadSubtree(), aSourceMetadataList, aFolder);
-                                SourceMetadata source = null;
-                                if (aSourceMetadataList != null && aSourceMetadataList.Any())
+                                Note note = null;
+                                try
                                 {
-                                    // A note matches its metadata only when both the title and the
-                                    // created date are equal. Two notes with the same title but
-                                    // different dates stay distinct.
-                                    source =
-                                        aSourceMetadataList.FirstOrDefault(
-                                            sourceMetadata =>
-                                            note.Title.Equals(sourceMetadata.Name) &&
-                                            note.Created.Equals(sourceMetadata.CaptureDatetime));
-                                }
-                                List<EvernoteInterchangeInfo> infoList = PostProcessEvernoteEnmlContent(note, aFolder, aSourceMetadataList);
-                                if (infoList.Any())
-                                {
-                                    if (source != null)
+                                    // ReadSubtree limits the note parser to this <note> element.
+                                    // Closing that subreader leaves the outer reader on the note's end
+                                    // tag, so the outer loop continues with the next note.
+                                    note = CreateEvernoteContent(reader.ReadSubtree(), aSourceMetadataList, aFolder);
+                                    SourceMetadata source = null;
+                                    if (aSourceMetadataList != null && aSourceMetadataList.Any())
                                     {
-                                        // Any info with a PDF conversion warning marks the whole
-                                        // note's source with a warning. The source is still kept
-                                        // in the result.
-                                        if (infoList.FirstOrDefault(info => info.PdfConversionWarning) != null)
+                                        // A note matches its metadata only when both the title and the
+                                        // created date are equal. Two notes with the same title but
+                                        // different dates stay distinct.
+                                        source =
+                                            aSourceMetadataList.FirstOrDefault(
+                                                sourceMetadata =>
+                                                note.Title.Equals(sourceMetadata.Name) &&
+                                                note.Created.Equals(sourceMetadata.CaptureDatetime));
+                                    }
+                                    List<EvernoteInterchangeInfo> infoList = PostProcessEvernoteEnmlContent(note, aFolder, aSourceMetadataList);
+                                    if (infoList.Any())
+                                    {
+                                        if (source != null)
                                         {
-                                            source.ConversionWarning = true;
+                                            // Any info with a PDF conversion warning marks the whole
+                                            // note's source with a warning. The source is still kept
+                                            // in the result.
+                                            if (infoList.FirstOrDefault(info => info.PdfConversionWarning) != null)
+                                            {
+                                                source.ConversionWarning = true;
+                                                aFailedOrConvertedWithWarningsList.Add(source);
+                                            }
+                                        }
+                                        result.Add(note, infoList);
+
+                                        currentProgressValue = currentProgressValue + 1;
+                                        if (ReportProgressAndCheckCancellation(currentProgressValue, totalNoOfItemsToProcess, aProgressAndCancellationProvider))
+                                        {
+                                            return new Dictionary<Note, List<EvernoteInterchangeInfo>>();
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // file not converted properly
+                                        if (source != null)
+                                        {
                                             aFailedOrConvertedWithWarningsList.Add(source);
                                         }
                                     }
-                                    result.Add(note, infoList);
-
-                                    currentProgressValue = currentProgressValue + infoList.Count();
-                                    if (ReportProgressAndCheckCancellation(currentProgressValue, totalNoOfItemsToProcess, aProgressAndCancellationProvider))
+                                }
+                                catch (Exception ex)
+                                {
+                                    // if Xml is not valid ignore the writing interchange file for argument.
+                                    if (ex is XmlException && (ex.InnerException == null || !(ex.InnerException is WebException)))
                                     {
-                                        return new Dictionary<Note, List<EvernoteInterchangeInfo>>();
+                                        throw new InvalidInputFileException("Xml Invalid", ex);
                                     }
-                                }
-                                else
-                                {
-                                    // file not converted properly
-                                    if (source != null)
+                                    // Records the failing note only if its title was already read.
+                                    // When a note fails before its title is parsed, the failure is not
+                                    // reported.
+                                    if (note != null && !string.IsNullOrEmpty(note.Title))
                                     {
-                                        aFailedOrConvertedWithWarningsList.Add(source);
-                                    }
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                // if Xml is not valid ignore the writing interchange file for argument.
-                                if (ex is XmlException && (ex.InnerException == null || !(ex.InnerException is WebException)))
-                                {
-                                    throw new InvalidInputFileException("Xml Invalid", ex);
-                                }
-                                // Records the failing note only if its title was already read.
-                                // When a note fails before its title is parsed, the failure is not
-                                // reported.
-                                if (note != null && !string.IsNullOrEmpty(note.Title))
-                                {
-                                    // This lookup assumes aSourceMetadataList is not null. When
-                                    // the list is null, CreateEvernoteContent ignores every note's
-                                    // content, so a note reaching this point usually has metadata.
-                                    var source = aSourceMetadataList.FirstOrDefault(
-                                        sourceMetadata =>
-                                        note.Title.Equals(sourceMetadata.Name) &&
-                                        note.Created.Equals(sourceMetadata.CaptureDatetime));
-                                    if (source != null)
-                                    {
-                                        aFailedOrConvertedWithWarningsList.Add(source);
+                                        // This lookup assumes aSourceMetadataList is not null. When
+                                        // the list is null, CreateEvernoteContent ignores every note's
+                                        // content, so a note reaching this point usually has metadata.
+                                        var source = aSourceMetadataList.FirstOrDefault(
+                                            sourceMetadata =>
+                                            note.Title.Equals(sourceMetadata.Name) &&
+                                            note.Created.Equals(sourceMetadata.CaptureDatetime));
+                                        if (source != null)
+                                        {
+                                            aFailedOrConvertedWithWarningsList.Add(source);
+                                        }
                                     }
                                 }
                             }
                         }
                     }
                 }
+            }
+            catch (XmlException ex)
+            {
+                // A file that is not XML at all fails outside any note: it is an invalid input too.
+                throw new InvalidInputFileException("Xml Invalid", ex);
             }
             MakeNoteNamesUnique(result);
             return result;
@@ -320,7 +327,7 @@ public class EvernoteConverterHelper
                             }
                             result.Add(note, infoList);
 
-                            currentProgressValue = currentProgressValue + infoList.Count();
+                            currentProgressValue = currentProgressValue + 1;
                             if (ReportProgressAndCheckCancellation(currentProgressValue, totalNoOfItemsToProcess, aProgressAndCancellationProvider))
                             {
                                 return new Dictionary<Note, List<EvernoteInterchangeInfo>>();
@@ -422,9 +429,8 @@ public class EvernoteConverterHelper
             classificationAttributes.Add(REFERENCE_UPDATED_DATE);
             classificationAttributes.Add(REFERENCE_SOURCEURL);
 
-            // No of items + Classification Element  + Node Folder element + Node creation
-            int totalNoOfItemsToProcess = anInfoListByNoteDictionary.Values.Sum(
-                                                                                infoList => infoList.Count()) +
+            // No of notes + Classification Element  + Node Folder element + Node creation
+            int totalNoOfItemsToProcess = anInfoListByNoteDictionary.Count +
                                           NVIVO_INTERCHANGE_FILE_STAGE_EXTRA_STEPS;
             int currentProgressValue = 0;
             // 0.1% complete
@@ -443,7 +449,7 @@ public class EvernoteConverterHelper
                 // sources. Sources refer to folder and classification ids, so this order must
                 // hold.
                 xmlWriter.WriteStartElement("NVivoImport",
-                                            "http://interchange.example/NVivoInterchangeFileXMLSchema.xsd");
+                                            ConverterUtil.NIF_XML_NAMESPACE);
                 xmlWriter.WriteAttributeString("schemaVersion",
                                                "0.5");
 
@@ -561,13 +567,13 @@ public class EvernoteConverterHelper
                                 }
                             }
                         }
+                    }
 
-                        // report progress
-                        // 1% complete
-                        if (ReportProgressAndCheckCancellation(++currentProgressValue, totalNoOfItemsToProcess, aProgressAndCancellationProvider))
-                        {
-                            return;
-                        }
+                    // report progress
+                    // 1% complete
+                    if (ReportProgressAndCheckCancellation(++currentProgressValue, totalNoOfItemsToProcess, aProgressAndCancellationProvider))
+                    {
+                        return;
                     }
                 }
 

@@ -5,7 +5,6 @@ using System.Xml;
 using System.IO;
 using Xceed.FileSystem;
 using Xceed.Zip;
-using ZENMEREX.NVivo.Services;
 
 namespace ZENMEREX.Tools.ImportConverters
 {

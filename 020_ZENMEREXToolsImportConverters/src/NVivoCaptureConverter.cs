@@ -70,6 +70,8 @@ namespace ZENMEREX.Tools.ImportConverters
         protected const string WDP_XML_ONLINE_DOCUMENT_CONTENT = "Content";
         protected const string WDP_XML_ATT_CONTENT_TYPE = "contentType";
         protected const string WDP_XML_LINKED_DOCUMENT = "LinkedDocument";
+        protected const string WDP_XML_LINKED_DOCUMENT_PRIMARY_DOCUMENT = "PrimaryDocument";
+        protected const string WDP_XML_LINKED_DOCUMENT_ATTACHED_RESOURCE = "AttachedResource";
         /// <summary>
         /// NVivo Web Exhange Metadata Identifiers
         /// </summary>
@@ -77,6 +79,7 @@ namespace ZENMEREX.Tools.ImportConverters
         protected const string WDP_METADATA_PAGE_TITLE = "title";
         protected const string WDP_METADATA_DESCRIPTION = "description";
         protected const string WDP_METADATA_ACCESS_DATE = "accessDate";
+        protected const string WDP_METADATA_CREATED = "createdDate";
         protected const string WDP_METADATA_UPATED = "lastUpdateDate";
         protected const string WDP_METADATA_KEYWORDS = "keywords";
         protected const string WDP_METADATA_VIDEO_ID = "id";
@@ -103,6 +106,7 @@ namespace ZENMEREX.Tools.ImportConverters
         protected const string REFERENCE_FIELD_ID_REFERENCE_TYPE = "1";
         protected const string REFERENCE_FIELD_ID_URL = "41";
         protected const string REFERENCE_FIELD_ID_TITLE = "4";
+        protected const string REFERENCE_FIELD_ID_DATE = "17";
         protected const string REFERENCE_FIELD_ID_ACCESS_DATE = "46";
         protected const string REFERENCE_FIELD_ID_UPDATE_DATE = "54";
         protected const string REFERENCE_FIELD_ID_KEYWORDS = "37";
@@ -164,7 +168,12 @@ namespace ZENMEREX.Tools.ImportConverters
         #region IImportConverter implemention
 
         public abstract List<SourceMetadata> ParseMetadata(string anInputFile);
-        public abstract List<SourceMetadata> Convert(string anInputFile, IEnumerable<SourceMetadata> aSourceMetadataList, string anOutputFile, bool aCreateNodesFromTags, Func<string, string> aGetLocalizedString);
+        public List<SourceMetadata> Convert(string anInputFile, IEnumerable<SourceMetadata> aSourceMetadataList, string anOutputFile, bool aCreateNodesFromTags, Func<string, string> aGetLocalizedString)
+        {
+            return Convert(anInputFile, aSourceMetadataList, anOutputFile, new List<KeyValuePair<ImportOptions, string>> { new KeyValuePair<ImportOptions, string>(ImportOptions.CreateTagsAsNodes, aCreateNodesFromTags.ToString()) }, aGetLocalizedString);
+        }
+
+        public abstract List<SourceMetadata> Convert(string anInputFile, IEnumerable<SourceMetadata> aSourceMetadataList, string anOutputFile, List<KeyValuePair<ImportOptions, string>> anOptionsList, Func<string, string> aGetLocalizedString);
 
         public List<SourceMetadata> Convert(IEnumerable<Note> aNoteList, string anOutputFile, bool aCreateNodesFromTags,
                                                   Func<string, string> aGetLocalizedString)
@@ -211,6 +220,7 @@ namespace ZENMEREX.Tools.ImportConverters
             public List<List<string>> DatasetRows { get; set; }
             public string OnlineDocumentFilepath { get; set; }
             public string OnlineDocumentType { get; set; }
+            public string LinkedDocumentPrimaryDocument { get; set; }
             public List<List<string>> LinkedDocumentAttachedResources { get; set; }
         }
 

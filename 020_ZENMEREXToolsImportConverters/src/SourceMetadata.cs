@@ -9,6 +9,8 @@ namespace ZENMEREX.Tools.ImportConverters
         public DateTime CaptureDatetime { get; set; }
         public DateTime ModifiedDateTime { get; set; }
         public string CaptureUrl { get; set; }
+        public string ArchiveFilepath { get; set; }
+        public bool HasAttachments { get; set; }
 
         public bool ExistsInProject { get; set; }
 

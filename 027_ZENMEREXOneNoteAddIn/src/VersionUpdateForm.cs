@@ -83,7 +83,7 @@ namespace ZENMEREX.OneNote.AddIn
     {
       // High contrast uses the system control colour instead of white. The two read-only text
       // boxes are repainted to match because the designer fixes them to white.
-      if(System.Windows.SystemParameters.HighContrast)
+      if(System.Windows.Forms.SystemInformation.HighContrast)
       {
         this.BackColor = System.Drawing.SystemColors.Control;
       }

@@ -146,7 +146,8 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
         {
             var components = GetSql2008Components(UNINSTALL_REG_KEY);
             // Moves an entry to the end of the list, so setup entries come after the other
-            // components in the returned order.
+            // components in the returned order. The entry that takes the moved one's place is
+            // checked next, and moved entries are not checked again.
             Action<int> moveToEnd = delegate(int i)
                                       {
                                           var temp = components[i];
@@ -154,17 +155,19 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
                                           components.Add(temp);
                                       };
 
-            for (int i = 0; i < components.Count; i++)
+            for (int i = 0, end = components.Count; i < end; i++)
             {
                 // "setup support" is tested first, but both branches do the same thing.
                 if (components[i].ToLowerInvariant().Contains("setup support"))
                 {
-                    moveToEnd(i);
+                    moveToEnd(i--);
+                    end--;
                 }
 
                 else if (components[i].ToLowerInvariant().Contains("setup"))
                 {
-                    moveToEnd(i);
+                    moveToEnd(i--);
+                    end--;
                 }
             }
 

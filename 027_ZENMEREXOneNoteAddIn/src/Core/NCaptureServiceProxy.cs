@@ -3,7 +3,6 @@ using System.Net;
 using Hammock;
 using Newtonsoft.Json;
 using ZENMEREX.OneNote.AddIn.Core.DTO;
-using ZENMEREX.OneNote.AddIn.Rest.Services;
 
 
 namespace ZENMEREX.OneNote.AddIn.Core

@@ -14,7 +14,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
     {
 
         const string WDP_XML_NVIVO_WEB_DATA_PACKAGE = "NVivoWebDataPackage";
-        const string WDP_XML_NAMESPACE = @"http://nvivo.example/NVivoWebExportXMLSchema.xsd";
+        const string WDP_XML_NAMESPACE = @"http://zenmerex.com.au/NVivoWebExportXMLSchema.xsd";
         const string WDP_XML_ATT_SCHEMA_VERSION = "schemaVersion";
         const string NVIVO_INTERCHANGE_FORMAT_SCHEMA_VERSION = "0.3";
         const string WDP_XML_SOURCE_NAME = "SourceName";

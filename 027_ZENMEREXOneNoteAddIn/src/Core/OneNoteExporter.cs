@@ -96,7 +96,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
                 var window = new NativeWindow();
                 // The dialog is parented to the OneNote window handle so that it is modal over
                 // OneNote rather than over a window of this process.
-                window.AssignHandle(new IntPtr(myOneNoteApplication.OneNoteWindowHandle)); // required to support focus for all platforms
+                window.AssignHandle(new IntPtr((long)myOneNoteApplication.OneNoteWindowHandle)); // required to support focus for all platforms
                 var theResult = myExportProgressDialog.ShowDialog(window);
                 // Cancel only matters if the worker is still running. If the worker has already
                 // finished, the result is handled like a normal completion below.

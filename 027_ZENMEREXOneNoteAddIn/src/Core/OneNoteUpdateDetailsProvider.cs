@@ -156,7 +156,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
             switch (theState.UserSelectedOption)
             {
                 //user wants to download the update
-                case (int)VersionUpdateForm.UpdateDialogResult.Update:
+                case VersionUpdateForm.INSTALL_NOW:
                     try
                     {
                         Logger.Info(string.Format("Installing OneNote AddIn update {0}.", theUpdateResponse.VersionId));
@@ -188,13 +188,13 @@ namespace ZENMEREX.OneNote.AddIn.Core
                         return false;
                     }
                 //The user chooses remind later
-                case (int)VersionUpdateForm.UpdateDialogResult.RemindLater:
+                case VersionUpdateForm.UPDATE_LATER:
                     Logger.Info("User chose to remind later.");
                     // Clearing the response stops the prompt until a later check stores a new one.
                     SettingsService.CheckUpdateResponse = string.Empty;
                     break;
                 //the user chooses skip version
-                case (int)VersionUpdateForm.UpdateDialogResult.SkipVersion:
+                case VersionUpdateForm.IGNORE_UPDATE:
                     Logger.Info(string.Format("User ignored OneNote AddIn update {0}.", theUpdateResponse.VersionId));
                     SettingsService.SkipUpdateVersion = theUpdateResponse.VersionId;
                     SettingsService.CheckUpdateResponse = string.Empty;

@@ -22,7 +22,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
         
         // NVOZ file manifest constants
         private const string NVOZ_MANIFEST_FILENAME = "Manifest.xml";
-        private const string NVOZ_XML_MANIFEST_NAMESPACE = "http://vendor.example/NVivoOneNoteExportManifestSchema.xsd";
+        private const string NVOZ_XML_MANIFEST_NAMESPACE = "http://zenmerex.com.au/NVivoOneNoteExportManifestSchema.xsd";
         private const string NVOZ_XML_MANIFEST_ROOT = "Manifest";
         private const string NVOZ_XML_MANIFEST_PACKAGE_NAME = "PackageName";
         private const string NVOZ_XML_MANIFEST_CREATION_DATE = "CreationDate";

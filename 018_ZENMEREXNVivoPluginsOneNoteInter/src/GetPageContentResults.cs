@@ -1,0 +1,9 @@
+namespace ZENMEREX.NVivo.Plugins.OneNote.Interface
+{
+    /// <summary>
+    /// What IOneNotePlugin.GetPageContent returns for the pages it downloaded.
+    /// </summary>
+    public class GetPageContentResults
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZENMEREX.NVivo.Plugins.OneNote.Interface
+{
+    /// <summary>
+    /// Details of the signed-in user (ILoggedInUserService.LoggedInUserInfo).
+    /// </summary>
+    public class OneNoteUserInfo
+    {
+    }
+}
