@@ -139,7 +139,7 @@ namespace Tests
                 Assert.Equal("Export For NVivo", key.GetValue("Name"));
                 Assert.Equal(Id, key.GetValue("CLSID"));
                 Assert.Equal("Export QDA...", key.GetValue("ButtonText"));
-                Assert.Equal("", (string)key.GetValue("IconPath"));
+                Assert.EndsWith(@"Resources\Icon.bmp", (string)key.GetValue("IconPath"));
                 Assert.Equal(0, key.GetValue("CommandBar"));
             }
             foreach (var root in new[] { Registry.ClassesRoot, Registry.LocalMachine.OpenSubKey(@"Software\Classes") })

@@ -27,7 +27,7 @@ namespace Tests
         };
         static readonly double[] Baselines = { 350, 336, 322, 308, 270 };
 
-        // Where the PDF was drawn: each word's first and last letter (start and end on the baseline).
+        // Where the PDF was drawn: each word's letters (start and end on the baseline).
         readonly Dictionary<string, Letter[]> myWords = new Dictionary<string, Letter[]>();
 
         byte[] MakePdf()
@@ -43,7 +43,7 @@ namespace Tests
                     int at = 0;
                     foreach (string word in pageLines[i].Split(' '))
                     {
-                        myWords[word] = new[] { letters[at], letters[at + word.Length - 1] };
+                        myWords[word] = letters.Skip(at).Take(word.Length).ToArray();
                         at += word.Length + 1;
                     }
                 }
@@ -72,14 +72,16 @@ namespace Tests
             }
         }
 
-        // A quad runs from the first word's first letter to the last word's last letter, around their baseline.
-        void AssertQuad(double[] quads, int index, string firstWord, string lastWord)
+        Letter First(string word) => myWords[word].First();
+        Letter Last(string word) => myWords[word].Last();
+
+        // A quad runs from the first letter's start to the last letter's end, around their baseline.
+        static void AssertQuad(double[] quads, int index, Letter first, Letter last)
         {
             var q = quads.Skip(index * 8).Take(8).ToArray();
-            var start = myWords[firstWord][0].StartBaseLine;
-            Assert.Equal(start.X, q[0], 2);
-            Assert.Equal(myWords[lastWord][1].EndBaseLine.X, q[2], 2);
-            Assert.True(q[1] < start.Y && start.Y < q[5], $"{firstWord}: {q[1]}..{q[5]} around {start.Y}");
+            Assert.Equal(first.StartBaseLine.X, q[0], 2);
+            Assert.Equal(last.EndBaseLine.X, q[2], 2);
+            Assert.True(q[1] < first.StartBaseLine.Y && first.StartBaseLine.Y < q[5], $"{first.Value}: {q[1]}..{q[5]} around {first.StartBaseLine.Y}");
         }
 
         Dictionary<string, TextRange> Ranges(string text, params string[] pieces)
@@ -118,23 +120,23 @@ namespace Tests
             var twoLines = quads[0].Quads.Single();
             Assert.Equal(ReferenceQuads.ReferenceType.NodeReference, quads[0].TypeId);
             Assert.Equal((1, 16), (twoLines.PageNumber, twoLines.LineQuads.Length));
-            AssertQuad(twoLines.FirstLineStartQuad, 0, "gamma", "gamma");
-            AssertQuad(twoLines.LineQuads, 0, "gamma", "delta");
-            AssertQuad(twoLines.LineQuads, 1, "epsilon", "zeta");
-            AssertQuad(twoLines.LastLineEndQuad, 0, "zeta", "zeta");
+            AssertQuad(twoLines.FirstLineStartQuad, 0, First("gamma"), First("gamma"));
+            AssertQuad(twoLines.LineQuads, 0, First("gamma"), Last("delta"));
+            AssertQuad(twoLines.LineQuads, 1, First("epsilon"), Last("zeta"));
+            AssertQuad(twoLines.LastLineEndQuad, 0, Last("zeta"), Last("zeta"));
 
             var hyphenated = quads[1].Quads.Single();
             Assert.Equal((1, 16), (hyphenated.PageNumber, hyphenated.LineQuads.Length));
-            AssertQuad(hyphenated.LineQuads, 0, "exam-", "exam-");
-            AssertQuad(hyphenated.LineQuads, 1, "ple", "ple");
+            AssertQuad(hyphenated.LineQuads, 0, First("exam-"), Last("exam-"));
+            AssertQuad(hyphenated.LineQuads, 1, First("ple"), Last("ple"));
 
             var pages = quads[2].Quads;
             Assert.Equal(new[] { 1, 2 }, pages.Select(p => p.PageNumber));
             Assert.Equal(new[] { 8, 8 }, pages.Select(p => p.LineQuads.Length));
-            AssertQuad(pages[0].FirstLineStartQuad, 0, "tau", "tau");
-            AssertQuad(pages[0].LineQuads, 0, "tau", "tau");
-            AssertQuad(pages[1].LineQuads, 0, "upsilon", "upsilon");
-            AssertQuad(pages[1].LastLineEndQuad, 0, "upsilon", "upsilon");
+            AssertQuad(pages[0].FirstLineStartQuad, 0, First("tau"), First("tau"));
+            AssertQuad(pages[0].LineQuads, 0, First("tau"), Last("tau"));
+            AssertQuad(pages[1].LineQuads, 0, First("upsilon"), Last("upsilon"));
+            AssertQuad(pages[1].LastLineEndQuad, 0, Last("upsilon"), Last("upsilon"));
         }
 
         [Fact]

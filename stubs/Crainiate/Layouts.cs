@@ -12,6 +12,7 @@ namespace Crainiate.ERM4.Layouts
 {
     public enum LayoutStatus { None, Complete }
 
+    // Force-directed tuning: normal is GraphShape's own cooling.
     public enum TuningType { Normal }
 
     public abstract class Layout

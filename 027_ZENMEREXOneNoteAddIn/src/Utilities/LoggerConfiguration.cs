@@ -62,6 +62,7 @@ namespace ZENMEREX.OneNote.AddIn.Utilities
                 }
                 appDataPath = System.IO.Path.Combine(appDataPath, logFileName);
                 fileAppender.File = appDataPath;
+                fileAppender.ActivateOptions();
             }
         }
         #endregion
