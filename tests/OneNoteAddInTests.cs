@@ -120,7 +120,20 @@ namespace Tests
             throw new TimeoutException(typeof(T).Name + " did not open");
         }
 
-        static void Click(Form aForm, string aButton) => aForm.Invoke((Action)(() => ((Button)aForm.Controls[aButton]).PerformClick()));
+        // Mono's dialog can drop a click that comes while it is still opening: click until it has closed.
+        static void Click(Form aForm, string aButton)
+        {
+            for (int i = 0; i < 400 && aForm.Visible && !aForm.IsDisposed; i++, Thread.Sleep(50))
+            {
+                try
+                {
+                    aForm.Invoke((Action)(() => ((Button)aForm.Controls[aButton]).PerformClick()));
+                }
+                catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                }
+            }
+        }
 
         [Fact]
         public void Register_WritesTheAddInKeys_AndUnregisterRemovesThem()

@@ -2,6 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
+// The tests start programs, change Mono's registry and open forms: run them one at a time, as concurrent
+// process starts and registry writes under Mono hang now and then.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     // Starts one of the suite's programs as its user does: `MONO_IOMAP=all mono <exe> <args>`.
