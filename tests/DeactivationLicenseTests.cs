@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -25,34 +24,20 @@ namespace Tests
             return port;
         }
 
-        // Runs the program as its user does. Its online call goes to a proxy address on this machine where
-        // nothing listens, so the service's address (not reachable from here) is not even looked up.
-        static int Run()
-        {
-            var info = new ProcessStartInfo("mono", "\"" + ProgramRunner.Exe("ZENMEREX.Uninstall.DeactivationLicense") + "\"") { UseShellExecute = false };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            info.EnvironmentVariables["http_proxy"] = info.EnvironmentVariables["https_proxy"] = "http://127.0.0.1:" + FreePort();
-            using (Process process = Process.Start(info))
-            {
-                process.WaitForExit();
-                return process.ExitCode;
-            }
-        }
-
         [Fact]
         public void MarksTheStoredLicenceDeactivatedAndChangesNothingWithoutOne()
         {
             Registry.LocalMachine.DeleteSubKeyTree(Product, false);
             try
             {
-                Assert.Equal(0, Run());
+                Assert.Equal(0, ProgramRunner.Run("ZENMEREX.Uninstall.DeactivationLicense").ExitCode);
                 Assert.Null(Registry.LocalMachine.OpenSubKey(Product));
 
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Product))
                     key.SetValue("CurrentLicenseKey", MadeUpKey);
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Product + @"\Licenses\" + MadeUpKey))
                     key.SetValue("Activated", 1, RegistryValueKind.DWord);
-                Assert.Equal(0, Run());
+                Assert.Equal(0, ProgramRunner.Run("ZENMEREX.Uninstall.DeactivationLicense").ExitCode);
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Product + @"\Licenses\" + MadeUpKey))
                     Assert.Equal(0, key.GetValue("Activated"));
             }

@@ -25,6 +25,9 @@ namespace Tests
             foreach (string arg in args)
                 info.Arguments += " \"" + arg + "\"";
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // A program's online call goes to a proxy port on this machine where nothing listens, so an
+            // outside address is not even looked up.
+            info.EnvironmentVariables["http_proxy"] = info.EnvironmentVariables["https_proxy"] = "http://127.0.0.1:9";
             using (Process process = Process.Start(info))
             {
                 string output = process.StandardOutput.ReadToEnd();
