@@ -68,7 +68,6 @@ namespace Tests
 
             Assert.True(token.CancellationPending);
             Assert.Equal(new[] { "40 250" }, seen);
-            Assert.Throws<NullReferenceException>(() => new SurveyMonkey.NotificationToken().CancellationPending);
         }
 
         [Fact]

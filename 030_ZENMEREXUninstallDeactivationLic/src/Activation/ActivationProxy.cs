@@ -16,7 +16,9 @@ namespace ZENMEREX.NVivo.Common.Business.Activation
             using (var service = new ActivationService { Url = url })
             {
                 if (credential != null)
+                {
                     service.Credentials = credential;
+                }
                 service.DeactivateByInternet(fullLicenseKey, ref resultDescription, ref error, ref activated);
             }
         }

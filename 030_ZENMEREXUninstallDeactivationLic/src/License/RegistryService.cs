@@ -8,7 +8,10 @@ namespace ZENMEREX.License
     //   HKLM\SOFTWARE\ZENMEREX\<product code>\<major version>\Licenses\<licence key>   Activated = 1 or 0
     public static class RegistryService
     {
-        static string ProductKey(string productCode, int majorVersion) => $@"SOFTWARE\ZENMEREX\{productCode}\{majorVersion}";
+        static string ProductKey(string productCode, int majorVersion)
+        {
+            return $@"SOFTWARE\ZENMEREX\{productCode}\{majorVersion}";
+        }
 
         public static string GetCurrentLicenseKey(string productCode, int majorVersion)
         {
@@ -16,19 +19,25 @@ namespace ZENMEREX.License
             {
                 var licenseKey = key?.GetValue("CurrentLicenseKey") as string;
                 if (string.IsNullOrEmpty(licenseKey))
+                {
                     throw new InvalidOperationException("No licence key is stored for " + productCode + " " + majorVersion + ".");
+                }
                 return licenseKey;
             }
         }
 
         // The key as the activation service knows it: product code and major version before the licence key.
-        public static string GetFullLicenseKey(string productCode, int majorVersion, string licenseKey) =>
-            $"{productCode}-{majorVersion}-{licenseKey}";
+        public static string GetFullLicenseKey(string productCode, int majorVersion, string licenseKey)
+        {
+            return $"{productCode}-{majorVersion}-{licenseKey}";
+        }
 
         public static void DeactivateLicense(string productCode, int majorVersion, string licenseKey)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductKey(productCode, majorVersion) + @"\Licenses\" + licenseKey))
+            {
                 key.SetValue("Activated", 0, RegistryValueKind.DWord);
+            }
         }
     }
 }
