@@ -265,6 +265,7 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
                 }
                 catch (Exception exception)
                 {
+                    connection.Close();
                     CleanupUserInstance(exception, connection, aServiceTimeout);
                     cleanupCalled = true;
 
