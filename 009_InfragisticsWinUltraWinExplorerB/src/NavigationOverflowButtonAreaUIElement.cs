@@ -132,6 +132,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
 				// shifted into element coordinates. The height is then stretched to fill the
 				// strip, so every button shares the same vertical extent.
 				tempRect.Offset( rectInBorders.Left, rectInBorders.Top );
+				tempRect.Y = rectInBorders.Top;
 				tempRect.Height = rectInBorders.Height;
 
 				groupElement.Rect = tempRect;
