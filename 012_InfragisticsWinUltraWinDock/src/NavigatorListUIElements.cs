@@ -77,11 +77,12 @@ namespace Infragistics.Win.UltraWinDock
 			public override AccessibleObject GetChild(int index)
 			{
 				int? navigatorListColumnElementCount = this.navigatorListColumnUIElement?.ChildElements?.Count;
-				// The index is bounds-checked against the child collection, which also contains
-				// scroll buttons. A child that is not an item returns null.
-				if (navigatorListColumnElementCount != null && 0 <= index && index < navigatorListColumnElementCount)
-					if (this.navigatorListColumnUIElement?.ChildElements?[index] is NavigatorListItemUIElement itemUIElement)
-						return itemUIElement.ItemAccessibleObject;
+				// The index counts list items only. Scroll buttons in the child collection are
+				// skipped, so the index matches GetChildCount.
+				if (navigatorListColumnElementCount != null && 0 <= index)
+					foreach (object child in this.navigatorListColumnUIElement.ChildElements)
+						if (child is NavigatorListItemUIElement itemUIElement && index-- == 0)
+							return itemUIElement.ItemAccessibleObject;
 
 				return null;
 			}
@@ -145,10 +146,12 @@ namespace Infragistics.Win.UltraWinDock
 			// The down arrow needs a slot of its own. It is suppressed when the column holds only
 			// one slot, so that slot stays free for an item.
 			bool hasDownArrow = this.HasScrollDownButton && maxItemsPerColumnResolved > 1;
-			// Either arrow takes one item slot, and the slot count drops by one only. Because
+			// Each arrow takes one item slot. Because
 			// HasScrollUpButton is true only for column 0 and HasScrollDownButton only for the
 			// last column, both arrows can appear together only when there is a single column.
-			if ( hasTopArrow || hasDownArrow )
+			if ( hasTopArrow )
+				maxItemsPerColumnResolved--;
+			if ( hasDownArrow )
 				maxItemsPerColumnResolved--;
 
 			// Create an item for every item we'll show in this column
@@ -336,7 +339,9 @@ namespace Infragistics.Win.UltraWinDock
 		
 				// Any arrow in this column costs one item slot. This matches the decrement made in
 				// PositionChildElements.
-				if ( this.HasScrollUpButton || this.HasScrollDownButton )
+				if ( this.HasScrollUpButton )
+					itemsShown--;
+				if ( this.HasScrollDownButton )
 					itemsShown--;
 
                 return this.FirstItemIndex + ( itemsShown - 1 );
