@@ -484,11 +484,11 @@ namespace Infragistics.Win.UltraWinDock
 				 !this.DockManager.IsRemovingUnreferencedDockAreas )
 				return;
 
-            // The splitter width is always taken off here, whether or not a splitter is required,
-            // unlike GetPaneDisplaySize.
+            // The splitter width is taken off here only when a splitter is required, as in
+            // GetPaneDisplaySize.
             Size paneSize = this.Size;
 
-			if ( null != this.DockManager )
+			if ( null != this.DockManager && this.DockManager.IsSplitterBarRequired( this.pane ) )
 			{
 				switch ( this.Dock )
 				{
