@@ -62,6 +62,10 @@ namespace Tests
                 var text = string.Join(" ", pdf.GetPages().Select(p => p.Text));
                 Assert.Contains("The river rises", text);
                 Assert.Contains("http://news.example/rivers", text);
+                // the footer is right-aligned, 20 units from the page's right edge
+                var page = pdf.GetPage(1);
+                var footerEnd = page.GetWords().Last().BoundingBox.Right;
+                Assert.InRange(footerEnd, page.Width - 30, page.Width - 10);
             }
             // the plain note: a document whose "[receipt]" anchor links to the image source
             var doc = File.ReadAllText(Linked(sources[2]));
@@ -88,10 +92,15 @@ namespace Tests
         {
             var data = Path.GetTempFileName();
             File.Copy(Path.Combine(Data, "photo.png"), data, true);
+            // a Word attachment that is really RTF: its shape group is filtered out, its line breaks stay
+            var memo = Path.GetTempFileName();
+            File.WriteAllText(memo, "{\\rtf1{\\shp{\\sp x}}\\par\nMemo}\n");
             var note = new Note(new Notebook { Title = "Field trip" }) { Title = "Site photo", Created = new DateTime(2020, 1, 5), Tags = new List<string> { "site" } };
             note.RawEnmlContent = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><!DOCTYPE en-note SYSTEM \"http://xml.evernote.com/pub/enml2.dtd\">"
-                + "<en-note><div>Photo of the site.</div><en-media type=\"image/png\" hash=\"" + ConverterUtil.GetHash(data) + "\"/></en-note>";
-            note.Resources = new List<Resource> { new Resource { Data = data, MimeType = "image/png", ResourceAttribute = new ResourceAttribute { FileName = "photo.png" } } };
+                + "<en-note><div>Photo of the site.</div><en-media type=\"image/png\" hash=\"" + ConverterUtil.GetHash(data) + "\"/>"
+                + "<en-media type=\"application/msword\" hash=\"" + ConverterUtil.GetHash(memo) + "\"/></en-note>";
+            note.Resources = new List<Resource> { new Resource { Data = data, MimeType = "image/png", ResourceAttribute = new ResourceAttribute { FileName = "photo.png" } },
+                new Resource { Data = memo, MimeType = "application/msword", ResourceAttribute = new ResourceAttribute { FileName = "memo.doc" } } };
             var output = Path.GetTempFileName();
 
             var converter = new EvernoteApiConverter(null);
@@ -100,9 +109,10 @@ namespace Tests
             var nif = XDocument.Load(output);
             Assert.Equal(new[] { "Field trip", "Site photo", "Evernote Tags" }, nif.Root.Elements(Nif + "Folder").Select(f => (string)f.Element(Nif + "Name")));
             var sources = Sources(nif);
-            Assert.Equal(new[] { "Image", "Text" }, sources.Select(s => s.Attribute("contentType").Value));
+            Assert.Equal(new[] { "Image", "Text", "Text" }, sources.Select(s => s.Attribute("contentType").Value));
             Assert.True(File.Exists(Linked(sources[0])));
-            Assert.Contains("[photo]", File.ReadAllText(Linked(sources[1])));
+            Assert.Equal("{\\rtf1\\par" + Environment.NewLine + "Memo}" + Environment.NewLine, File.ReadAllText(Linked(sources[1])));
+            Assert.Contains("[photo]", File.ReadAllText(Linked(sources[2])));
             converter.Cleanup();
         }
 

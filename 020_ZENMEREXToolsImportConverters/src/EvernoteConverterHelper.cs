@@ -1417,9 +1417,9 @@ public class EvernoteConverterHelper
                     int start = 0;
                     while (sourceReader.Peek() != -1)
                     {
-                        // ReadLine strips the line breaks, and the writer never writes them back.
-                        // The filtered RTF therefore comes out as one continuous line, which RTF
-                        // tolerates because it treats line breaks as insignificant.
+                        // ReadLine strips the line breaks, so each line's break is written back
+                        // unless filtering is still in progress, because a break can end a
+                        // control word.
                         string textLine = sourceReader.ReadLine();
                         // Scans character by character and tracks brace depth. Once a "{\shp" or
                         // "{\nonshppict" group opens, start counts nested '{' up and '}' down.
@@ -1458,6 +1458,10 @@ public class EvernoteConverterHelper
                             {
                                 filter = false;
                             }
+                        }
+                        if (!filter)
+                        {
+                            targetWriter.WriteLine();
                         }
                     }
                 }
@@ -1811,10 +1815,9 @@ public class EvernoteConverterHelper
                     pdftron.PDF.Element text = builder.CreateTextRun(aFooterText);
                     // Right-aligns the footer 20 units from the right page edge and 5 units above
                     // the bottom. For example, on a 612-wide page with a 200-wide text run, the x
-                    // offset is 612 - 200 - 20 = 392. The matrix is set on the text-begin element
-                    // after it was written, so it must be set before the run is written to take
-                    // effect.
-                    element.SetTextMatrix(1, 0, 0, 1, (page.GetPageWidth() - text.GetTextLength() - 20), 5);
+                    // offset is 612 - 200 - 20 = 392. The matrix is set on the text run before
+                    // the run is written.
+                    text.SetTextMatrix(1, 0, 0, 1, (page.GetPageWidth() - text.GetTextLength() - 20), 5);
                     writer.WriteElement(text);
                     writer.WriteElement(builder.CreateTextEnd());
                     writer.End();

@@ -1,5 +1,5 @@
-// Stand-in for the PDF SDK's content element (pdftron.PDF.Element): a text begin (font and size,
-// with its text matrix), a text run or a text end, made by ElementBuilder.
+// Stand-in for the PDF SDK's content element (pdftron.PDF.Element): a text begin (font and size),
+// a text run (with its text matrix) or a text end, made by ElementBuilder.
 namespace pdftron.PDF
 {
     public class Element
