@@ -123,6 +123,7 @@ namespace Tests
             IImportConverter converter = new OneNoteConverter(null);
             var pages = converter.ParseMetadata(input);
 
+            // the manifest's third page has no file and is left out
             Assert.Equal(new[] { "Kick-off", "Review" }, pages.Select(p => p.Name));
             Assert.Equal(@"F0\3f1c.nvcx", pages[0].ArchiveFilepath);
             Assert.True(pages[0].HasAttachments);

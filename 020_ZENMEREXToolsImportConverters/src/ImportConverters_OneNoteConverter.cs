@@ -357,6 +357,12 @@ namespace ZENMEREX.Tools.ImportConverters
             // Read pages into linked source elements
             while (anXmlReader.NodeType == XmlNodeType.Element && anXmlReader.Name == NVOX_XML_MANIFEST_PAGE)
             {
+                aPageName = null;
+                aLongPageName = null;
+                aWDPArchivePath = null;
+                aLastModified = DateTime.MinValue;
+                aHasAttachments = false;
+
                 // Get attribute - _before_ we move into the child elements
                 if (anXmlReader.MoveToAttribute(NVOX_XML_MANIFEST_HAS_ATTACHMENTS))
                 {
