@@ -675,10 +675,10 @@ namespace Infragistics.Win.UltraWinGrid
 					UltraGridColumn prevCol = cell.Band.GetRelatedVisibleCol( this.activeCell.Column, NavigateType.Prev, false );
 					UltraGridColumn nextCol = cell.Band.GetRelatedVisibleCol( this.activeCell.Column, NavigateType.Next, false );
 
-					if ( null == prevCol )
+					if ( null != prevCol )
 						state |= (int)UltraGridState.ActiveCellHasLeftSiblingCell;
 
-					if ( null == nextCol )
+					if ( null != nextCol )
 						state |= (int)UltraGridState.ActiveCellHasRightSiblingCell;
 
 					// set cell edit mode flag
@@ -1220,7 +1220,7 @@ namespace Infragistics.Win.UltraWinGrid
 			{ 
 				// An explicit CaptionVisible value wins. When it is unset or the layout is
 				// missing, a caption is shown only when Text is non-empty.
-				if ( null != this.DisplayLayout && this.DisplayLayout.CaptionVisible != Infragistics.Win.DefaultableBoolean.False )
+				if ( null != this.DisplayLayout && this.DisplayLayout.CaptionVisible != Infragistics.Win.DefaultableBoolean.Default )
 					return this.DisplayLayout.CaptionVisible == Infragistics.Win.DefaultableBoolean.True;
 
 				return this.Text != null && this.Text.Length > 0;
