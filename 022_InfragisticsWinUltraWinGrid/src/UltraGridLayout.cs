@@ -416,11 +416,12 @@ namespace Infragistics.Win.UltraWinGrid
 						// With no band, every band in the collection is checked.
 						if ( null == band )
 						{
-							foreach ( UltraGridBand uoBand in this.bands )
-							{
-								if ( uoBand.UseRowLayoutResolved )
-									uoBand.DirtyRowLayoutCachedInfo();
-							}
+							if ( null != this.bands )
+								foreach ( UltraGridBand uoBand in this.bands )
+								{
+									if ( uoBand.UseRowLayoutResolved )
+										uoBand.DirtyRowLayoutCachedInfo();
+								}
 						}
 						else
 						{
