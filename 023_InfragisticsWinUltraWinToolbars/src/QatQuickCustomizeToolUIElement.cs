@@ -137,7 +137,7 @@ namespace Infragistics.Win.UltraWinToolbars
             // If the tools in qat are bumped, then clicking on the arrow should do normal quick customize arrow behavior,
             // that is to expand the ribbon in normal popup mode.
             // 
-            if (MouseButtons.Right == e.Button && this.QuickCustomizeTool != null && this.QuickCustomizeTool.Toolbar != null && !this.QuickCustomizeTool.Toolbar.ToolsHaveBeenBumped)
+            if (MouseButtons.Left == e.Button && this.QuickCustomizeTool != null && this.QuickCustomizeTool.Toolbar != null && !this.QuickCustomizeTool.Toolbar.ToolsHaveBeenBumped)
             {
                 Control ctrl = this.Control;
                 // PointToScreen needs a window handle. Without one, the click falls through to
