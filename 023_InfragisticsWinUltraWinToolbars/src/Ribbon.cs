@@ -178,7 +178,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
                     // The measured height is cached either way; the flag decides only what is
                     // returned.
-                    return this.ribbon.showRibbonGroupCaption ? 0 : this.defaultGroupCaptionHeight;
+                    return this.ribbon.showRibbonGroupCaption ? this.defaultGroupCaptionHeight : 0;
                 }
             }
 
