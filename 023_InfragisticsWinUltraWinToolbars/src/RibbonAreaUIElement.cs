@@ -442,10 +442,10 @@ namespace Infragistics.Win.UltraWinToolbars
 							AppearancePropFlags flags = AppearancePropFlags.AllRender;
                             group.ResolveCaptionAppearance(ref appearance, ref flags);
 
-							// Only groups whose resolved gradient is Horizontal get the glow here.
-							// DrawBackColor handles GradientStyle.None, and this pass redraws over
+							// Only groups whose resolved gradient is None get the glow here.
+							// DrawBackColor draws it too, and this pass redraws it over
 							// the background image.
-							if ( appearance.BackGradientStyleResolved == GradientStyle.Horizontal && group.UIElement != null )
+							if ( appearance.BackGradientStyleResolved == GradientStyle.None && group.UIElement != null )
 							{
 								Rectangle groupHeaderRect = group.UIElement.RectInsideBorders;
 								int yChange = this.RectInsideBorders.Y - groupHeaderRect.Y + 1;
@@ -611,12 +611,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			Rectangle boundsCaption = elementRect;
 
 			boundsCaption.Height = ribbon.Metrics.CaptionAreaHeight;
-
-			if ( ribbon.ToolbarsManager.FormWindowState == FormWindowState.Maximized )
-			{
-				// When maximized, the caption area is twice the metric height.
-				boundsCaption.Height *= 2;
-			}
 
 			// The caption always spans the full element Rect, ignoring both the ribbon padding and
 			// the dock area's client adjustment.
