@@ -164,7 +164,7 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 // The ribbon is dereferenced without a null check, so this path requires the
                 // element to have a ribbon context.
-                if (ribbon.IsOnGlassArea &&
+                if (!ribbon.IsOnGlassArea &&
                     ribbon.ToolbarsManager.Style != ToolbarStyle.Office2010 &&
                     ribbon.ToolbarsManager.Style != ToolbarStyle.Office2013)
                 {
@@ -199,8 +199,8 @@ namespace Infragistics.Win.UltraWinToolbars
                             break;
                     }
 
-                    // The enclosing condition already requires IsOnGlassArea, so this blend does
-                    // not run as written.
+                    // The enclosing condition already excludes glass, so this blend applies
+                    // whenever the caption is drawn as inactive.
                     if (this.Ribbon.DrawCaptionAsActive == false && !this.Ribbon.IsOnGlassArea)
                     {
                         // Blends 60% of the border colour with 40% of the inactive colour, e.g.
