@@ -363,6 +363,9 @@ namespace Infragistics.Win.UltraWinToolbars
             // Get the exisitng toolbar element
             ToolbarUIElement oldToolbarElement = ExtractExistingElement(this.childElementsCollection, typeof(ToolbarUIElement), true) as ToolbarUIElement;
 
+            UIElementsCollection previousElements = this.childElementsCollection;
+            this.childElementsCollection = null;
+
             // Now clear the ChildElements collection. It will all be recreated here
             this.ChildElements.Clear();
 
@@ -373,9 +376,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
             Ribbon ribbon = this.Ribbon;
 
-            // This reads ribbon before the null check below, so a null ribbon throws here rather
-            // than bailing out.
-            bool showingBackstage = ribbon.IsOffice2013StyleBackStageOpen;
+            // A null ribbon yields false here; the check below then bails out.
+            bool showingBackstage = ribbon != null && ribbon.IsOffice2013StyleBackStageOpen;
 
             // the ribbon/container could have been disposed since the time
             // this element was retrieved and this method was called. In this
@@ -684,7 +686,7 @@ namespace Infragistics.Win.UltraWinToolbars
             // now that we have removed all the space that is available for caption buttons
             // and toolbars, we can position the caption buttons, the itemtoolbar was already taken care of above
             // 
-            UIElementsCollection oldElements = this.ChildElements;
+            UIElementsCollection oldElements = previousElements;
             // Buttons are placed right to left in call order: close, maximize, restore, minimize,
             // feedback, then context help. Each call returns the rect narrowed by that button.
             if (captionButtons != 0)
@@ -785,8 +787,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
                     rectArea.X += ribbon.TabItemElementHorizontalInsetLeft;
                     // Tab row width is what is left after the insets, caption buttons, QAT plus
-                    // customize button, and one separator per counted toolbar.
-                    rectArea.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + captionButtonsWidth + qatElementWidth + (toolbarsCount * separatorWidth);
+                    // customize button, tab item toolbar, and one separator per counted toolbar.
+                    rectArea.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + captionButtonsWidth + qatElementWidth + (ribbon.IsTabItemToolbarVisible ? width : 0) + (toolbarsCount * separatorWidth);
 
                     int widthForFalseTabItemHitTest = rectArea.Width;
 
