@@ -399,6 +399,9 @@ namespace Infragistics.Win.UltraWinToolbars
                 typeof( ToolbarUIElement ), 
                 true ) as ToolbarUIElement;
 
+            UIElementsCollection previousElements = this.childElementsCollection;
+            this.childElementsCollection = null;
+
             this.ChildElements.Clear();
 
             // If no size, bail out
@@ -689,7 +692,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 }
             }
 
-            UIElementsCollection oldElements = this.ChildElements;
+            UIElementsCollection oldElements = previousElements;
 
             if ( formCaptionButtons != FormCaptionButtons.None )
             {
@@ -778,7 +781,8 @@ namespace Infragistics.Win.UltraWinToolbars
                 // The tab row gets what the right-hand items leave over. Example: width 800,
                 // insets 4 + 4, buttons 138, QAT 120, two separators of 6 gives 800 - 8 - 138 -
                 // 120 - 12 = 522.
-                r.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + buttonsWidth + minimumHeight + separatorCount * toolbarSeparatorWidth;
+                r.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + buttonsWidth + minimumHeight + separatorCount * toolbarSeparatorWidth
+                    + ( ribbon.IsTabItemToolbarVisible ? tabItemToolbarWidth : 0 );
                 
                 int defaultWidth = r.Width;
 
