@@ -683,7 +683,11 @@ namespace Infragistics.Win.UltraWinToolbars
 					return;
 				}
 
-				this.customizedDisplayStyle = value;
+				if ( value != this.customizedDisplayStyle )
+				{
+					this.customizedDisplayStyle = value;
+					this.SharedProps.BumpMetricsVersion();
+				}
 			}
 		}
 		internal bool ShouldSerializeCustomizedDisplayStyle( bool resolve )
