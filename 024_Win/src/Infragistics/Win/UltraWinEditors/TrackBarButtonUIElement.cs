@@ -127,7 +127,7 @@ namespace Infragistics.Win.UltraWinEditors
 
                 //include 200% scaling in our calculations
                 //the buttons are too small to show images if we dont use strechfactor
-                if(DrawUtility.ScalingDpiFactor > BUTTON_ZOOM_FACTOR_SMALL)
+                else if(DrawUtility.ScalingDpiFactor > BUTTON_ZOOM_FACTOR_SMALL)
                     drawParams.DrawZoomedImage(image, this.Rect, imageAttributes, BUTTON_ZOOM_FACTOR_LARGE);
                 else 
 				    drawParams.DrawZoomedImage( image, this.Rect, imageAttributes, drawParams.ZoomFactor );
