@@ -51,9 +51,9 @@ namespace ZENMEREX.OneNote.AddIn.OneNote
         /// <returns>The page.</returns>
         public Page GetPageByID(string aPageId)
         {
-            // Expects Pages to be set. Returns null when no page has the id; on duplicate ids the
+            // A null page list counts as empty. Returns null when no page has the id; on duplicate ids the
             // first one wins.
-            return myPages.FirstOrDefault(p => p.ID == aPageId);
+            return myPages == null ? null : myPages.FirstOrDefault(p => p.ID == aPageId);
         }
 
         #endregion
