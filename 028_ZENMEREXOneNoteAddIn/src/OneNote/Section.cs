@@ -38,8 +38,8 @@ namespace ZENMEREX.OneNote.AddIn.OneNote
 
 		public Page GetPageByID( string aPageId )
 		{
-			// Throws if the page list is null; the first page with a matching id is returned.
-			return myPages.FirstOrDefault( p => p.ID == aPageId );
+			// Returns null if the page list is null; the first page with a matching id is returned.
+			return myPages == null ? null : myPages.FirstOrDefault( p => p.ID == aPageId );
 		}
 
 		#endregion // Public Methods

@@ -98,7 +98,6 @@ namespace ZENMEREX.OneNote.AddIn.OneNote
 			{
 				foreach ( Section s in mySections )
 				{
-					// Throws if a contained section has a null page list.
 					result = s.GetPageByID( aPageId );
 					if ( result != null )
 					{
