@@ -186,8 +186,6 @@ namespace Infragistics.Win.UltraWinTree
 
 			#region VerifyChildNodeCheckBoxSynchronization
 
-			// 11/13/03 WTB2080
-			//
 			private void VerifyChildNodeCheckBoxSynchronization( HashSet<UltraTreeNode> affectedNodes )
 			{
 				if ( !this.IsSynchronizedCheckBox )
@@ -204,7 +202,6 @@ namespace Infragistics.Win.UltraWinTree
 						// Children with other styles keep their own state.
 						if ( childNode.GetNodeStyleResolved( false ) == NodeStyle.SynchronizedCheckBox )
 						{
-							// 4/2/09 NA9.2 SortListView
 							// To preserve the original state of the check value and whether it transitions from checked to 
 							// unchecked, etc., we need to do this before calling set check state. Before we would do this after
 							// and so the value would always appear to not change and not cause reverify on the parent.
@@ -224,11 +221,9 @@ namespace Infragistics.Win.UltraWinTree
 
 			#region VerifyParentNodeCheckBoxSynchronization
 
-			// 11/13/03 WTB2080
 			// Added VerifyCheckBoxSynchronization methods. Made this method internal so 
 			// treenodescollection could call it.
 			// 
-			// 3/7/05 BR02656
 			// Made this method internal so it could be called from the TreeNodesCollection.
 			// 
 			internal void VerifyParentNodeCheckBoxSynchronization( HashSet<UltraTreeNode> affectedNodes )
@@ -247,15 +242,12 @@ namespace Infragistics.Win.UltraWinTree
 
 			#region VerifyCheckBoxSynchronization
 
-			// 11/13/03 WTB2080
 			// Added VerifyCheckBoxSynchronization methods.
 			//
-			// 3/7/05 BR02656
 			// Made this method internal so it can be called from TreenodeCollection.
 			// 
 			internal void VerifyCheckBoxSynchronization( HashSet<UltraTreeNode> affectedNodes )
 			{
-				// 11/13/03 WTB2080
 				// If this is not a synchronized check box then return.
 				//
 				if ( !this.IsSynchronizedCheckBox )
@@ -270,12 +262,10 @@ namespace Infragistics.Win.UltraWinTree
 					this.SetCheckState( this.Nodes.GetResolvedSynchronizedCheckState( ).Value, affectedNodes, false, true );
 			}
 
-			// 11/13/03 WTB2080
 			// Added VerifyCheckBoxSynchronization methods.
 			//
 			private void VerifyCheckBoxSynchronization( CheckState originalCheckedState, bool synchChildren, bool synchParent, HashSet<UltraTreeNode> affectedNodes )
 			{
-				// 11/13/03 WTB2080
 				// If synchronized check box then verify by synchronizing check box.
 				//
 				if ( this.IsSynchronizedCheckBox )
@@ -385,8 +375,6 @@ namespace Infragistics.Win.UltraWinTree
 
 		#region UiaProviderStub
 
-        // 5/18/12 - TFS80687 - Optimizations
-        // 
         internal class NodeUiaProviderStub : FragmentUIAProviderStub, IScrollItemProvider, IExpandCollapseProvider, IToggleProvider
         {
 			#region Constructor
@@ -454,14 +442,10 @@ namespace Infragistics.Win.UltraWinTree
 
 				#region Private Methods
 
-					// 5/28/10 TFS32735
-					// 
 					#region GetCellsCollectionUiaProviderStub
 
 		private TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub GetCellsCollectionUiaProviderStub()
 		{
-			// 5/18/12 - TFS80500
-			// 
 			if (!this.Node.ShowColumnsResolved)
 				return null;
 
@@ -470,7 +454,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#endregion //GetCellsCollectionUiaProviderStub
 
-					// 5/28/10 TFS32735
 					// Added GetColumnHeaderAreaUiaProviderStub method.
 					// 
 					#region GetColumnHeaderAreaUiaProviderStub
@@ -482,7 +465,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#endregion //GetColumnHeaderAreaUiaProviderStub
 
-					// 5/28/10 TFS32735
 					// Added GetColumnHeaderAreaUIElement method.
 					// 
 					#region GetColumnHeaderAreaUIElement
@@ -502,7 +484,6 @@ namespace Infragistics.Win.UltraWinTree
 			if (0 == this.Node.Nodes.Count)
 				return null;
 
-			// 3/30/12 TFS105847
 			// Check if the node is collapsed in which case we don't want to return the node's child nodes
 			// collection stub since it's inaccessible.
 			//
@@ -511,7 +492,6 @@ namespace Infragistics.Win.UltraWinTree
 				return null;
 			// ------------------------------------------------------------------------------------------
 
-			// 3/16/09 NA9.2 SortListView
 			return this.Node.Nodes.GetUiaProviderStub();
 		}
 
@@ -541,7 +521,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#endregion // GetAutomationIDInternal
 
-					// 3/24/09 NA9.2 SortListView
 					#region BuildAutomationId
 
 		internal static string BuildAutomationId(UltraTreeNode node)
@@ -572,7 +551,6 @@ namespace Infragistics.Win.UltraWinTree
 		/// <returns></returns>
 		protected override string CreateAutomationId()
 		{
-			// 3/24/09 NA9.2 SortListView
 			// Created static version of this.
 			//
 			return BuildAutomationId( this.Node );
@@ -589,7 +567,6 @@ namespace Infragistics.Win.UltraWinTree
 		/// <returns></returns>
 		public override Rectangle GetBoundingRectangle()
 		{
-			// 5/29/10 TFS32735 - Optimizations
 			// 
 			// ------------------------------------------------------------------------
 			UltraTreeNode node = this.Node;
@@ -669,22 +646,16 @@ namespace Infragistics.Win.UltraWinTree
 		//
 		public override IRawElementProviderFragment GetFirstChild()
 		{
-			// 5/28/10 TFS32735
-			// 
 				UltraTreeNode.ColumnHeaderAreaUiaProviderStub columnHeaderAreaUiaProviderStub = this.GetColumnHeaderAreaUiaProviderStub();
 				// The children are ordered header area, then cells, then child nodes. GetLastChild
 				// and NavigateChildren must keep this same order.
 				if ( null != columnHeaderAreaUiaProviderStub )
 					return columnHeaderAreaUiaProviderStub.Provider;
 
-            // 5/18/12 - TFS80500
-            // 
             TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub cellUiaProviderStub = this.GetCellsCollectionUiaProviderStub();
             if ( null != cellUiaProviderStub )
                 return cellUiaProviderStub.Provider;
 
-            // 5/18/12 - TFS80500
-            // 
             TreeNodesCollection.NodesCollectionUiaProviderStub childNodesCollectionUiaProviderStub = this.GetNodesCollectionUiaProviderStub();
             if (null != childNodesCollectionUiaProviderStub)
                 return childNodesCollectionUiaProviderStub.Provider;
@@ -705,8 +676,6 @@ namespace Infragistics.Win.UltraWinTree
 		//
 		public override IRawElementProviderFragment GetLastChild()
 		{
-			// 5/18/12 - TFS80500
-			// 
 			{
 				// The last child is sought in reverse order: child nodes, then cells, then the
 				// header area.
@@ -715,8 +684,6 @@ namespace Infragistics.Win.UltraWinTree
 					return childNodesCollectionUiaProviderStub.Provider;
 			}
 
-            // 5/18/12 - TFS80500
-            // 
             TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub cellUiaProviderStub = this.GetCellsCollectionUiaProviderStub();
             if ( null != cellUiaProviderStub )
                 return cellUiaProviderStub.Provider;
@@ -776,8 +743,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#endregion //GetIsKeyboardFocusable
 
-					// 5/28/10 TFS32735
-					// 
 					#region GetMarshallingControl
 
 		/// <summary>
@@ -820,8 +785,6 @@ namespace Infragistics.Win.UltraWinTree
 		/// <returns></returns>
 		/// <seealso cref="FragmentUIAProviderStub.GetPatternProvider"/>
 		//
-        // 5/26/11 TFS75235
-        // 
 		public override object GetPatternProvider(AutomationPatternIds patternId)
 		{
 			switch (patternId)
@@ -864,8 +827,6 @@ namespace Infragistics.Win.UltraWinTree
 		//
 		public override IRawElementProviderFragment NavigateChildren(FragmentUIAProviderStub childStub, bool forward)
 		{
-            // 5/18/12 - TFS80500
-            // 
             UltraTreeNode node = this.Node;
 
 			// From the header area only forward moves are possible, to the cells or else to the
@@ -876,14 +837,10 @@ namespace Infragistics.Win.UltraWinTree
 				if ( !forward )
 					return null;
 
-                // 5/18/12 - TFS80500
-                // 
                 TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub cellUiaProviderStub = this.GetCellsCollectionUiaProviderStub();
                 if ( null != cellUiaProviderStub )
                     return cellUiaProviderStub.Provider;
 
-                // 5/18/12 - TFS80500
-                // 
                 TreeNodesCollection.NodesCollectionUiaProviderStub nodesCollectionUiaProviderStub = this.GetNodesCollectionUiaProviderStub();
                 if ( null != nodesCollectionUiaProviderStub )
                     return nodesCollectionUiaProviderStub.Provider;
@@ -891,16 +848,12 @@ namespace Infragistics.Win.UltraWinTree
 				return null;
 			}
 
-            // 5/18/12 - TFS80500
-            // 
             TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub cellUiaProviderStub2 = childStub as TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub;
             // From the cells, forward leads to the child nodes and backward to the header area.
             if ( null != cellUiaProviderStub2 )
             {
                 if( forward )
                 {
-                    // 5/18/12 - TFS80500
-                    // 
                     TreeNodesCollection.NodesCollectionUiaProviderStub nodesCollectionUiaProviderStub = this.GetNodesCollectionUiaProviderStub();
                     if ( null != nodesCollectionUiaProviderStub )
                         return nodesCollectionUiaProviderStub.Provider;
@@ -915,8 +868,6 @@ namespace Infragistics.Win.UltraWinTree
                 return null;
             }
 
-            // 5/18/12 - TFS80500
-            // 
             TreeNodesCollection.NodesCollectionUiaProviderStub nodesCollectionUiaProviderStub2 = childStub as TreeNodesCollection.NodesCollectionUiaProviderStub;
             // The child nodes collection is last, so only backward moves are possible, to the
             // cells or else to the header area.
@@ -925,8 +876,6 @@ namespace Infragistics.Win.UltraWinTree
 				if ( forward )
 					return null;
 
-                // 5/18/12 - TFS80500
-                // 
                 TreeNodeCellsCollection.TreeNodeCellsCollectionUiaProviderStub cellUiaProviderStub = this.GetCellsCollectionUiaProviderStub();
                 if ( null != cellUiaProviderStub )
                     return cellUiaProviderStub.Provider;
@@ -997,8 +946,6 @@ namespace Infragistics.Win.UltraWinTree
 
 				#region IToggleProvider Members
 
-        // 8/1/12 - TFS117570
-        // 
 		void IToggleProvider.Toggle()
 		{
 			UltraTreeNode node = this.Node;
@@ -1030,7 +977,6 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			get
 			{
-                // 8/1/12 - TFS117570
                 // Since this provider is only returned for nodes that support
                 // checkbox scenarios, simply map the UltraTreeNode.CheckedState
                 // to ToggleState instead of only returning ToggleState.On only if
@@ -1057,7 +1003,6 @@ namespace Infragistics.Win.UltraWinTree
 
 		#region ColumnHeaderAreaUiaProviderStub
 
-		// 5/28/10 TFS32735
 		// Derived from FragmentUIAProviderStub and implemented IScrollItemProvider.
 		// 
         internal class ColumnHeaderAreaUiaProviderStub : FragmentUIAProviderStub, IScrollItemProvider
@@ -1093,8 +1038,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#endregion //Node
 
-					// 5/28/10 TFS32735
-					// 
 					#region GetColumnHeaderAreaUIElement
 
 		private ColumnHeaderAreaUIElement GetColumnHeaderAreaUIElement()
@@ -1172,7 +1115,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#region GetLayoutItemUiaProviderStub
 
-		// 8/12/10 TFS24439
 		// Added an overload that takes in createIfNeeded parameter. Implemented
 		// that overload. Before we were not passing in the createIfNeeded flag.
 		// 
@@ -1305,8 +1247,6 @@ namespace Infragistics.Win.UltraWinTree
 		/// <returns></returns>
 		public override Rectangle GetBoundingRectangle()
 		{
-            // 5/18/12 - TFS80500
-            // 
             ColumnHeaderAreaUIElement columnHeaderAreaElem = this.GetColumnHeaderAreaUIElement( );
 			if ( null != columnHeaderAreaElem )
 			{
@@ -1409,8 +1349,6 @@ namespace Infragistics.Win.UltraWinTree
 
 					#endregion //GetIsKeyboardFocusable
 
-					// 5/28/10 TFS32735
-					// 
 					#region GetMarshallingControl
 
 		/// <summary>
@@ -1477,7 +1415,6 @@ namespace Infragistics.Win.UltraWinTree
 
 		#endregion //ColumnHeaderAreaUiaProviderStub
 
-        // 3/30/04 WTB1361 - UltraTreeNodeTypeConverter
         // Needed to derive from TypeConverter in order to disable auto-conversion of
         // strings to enums which is only needed for nodes under VS.NET.
         //
