@@ -1053,8 +1053,7 @@ namespace Infragistics.Win.UltraWinTree
 				{
 					// The search is filtered by this node, so the header area found belongs to
 					// this node and not to another node under the same client area.
-					ColumnHeaderAreaUIElement columnHeaderAreaElem = nodeClientAreaElem.GetDescendant( typeof( ColumnHeaderAreaUIElement ), node ) as ColumnHeaderAreaUIElement;
-					return columnHeaderAreaElem;
+					return nodeClientAreaElem.GetDescendant( typeof( ColumnHeaderAreaUIElement ), node ) as ColumnHeaderAreaUIElement;
 				}
 			}
 
@@ -1156,7 +1155,7 @@ namespace Infragistics.Win.UltraWinTree
 			int overAllStart;
 			// This is the stop value that lies one step past the last valid index in the chosen
 			// direction: Count going forward, -1 going back.
-			int validIterationValue = forward ? layoutManager.LayoutItems.Count : -1;
+			int stopIndex = forward ? layoutManager.LayoutItems.Count : -1;
 			int i, increment = forward ? 1 : -1;
 
 			if ( null != layoutItemUiaProviderStub )
@@ -1175,7 +1174,7 @@ namespace Infragistics.Win.UltraWinTree
 			// The start index is first moved one step past the given item. With no item, the start
 			// is -1 going forward or Count going back, so the scan begins at 0 or Count-1. For
 			// example, an item at index 2 going forward starts the scan at 3.
-			for ( i = overAllStart = overAllStart + increment; i != validIterationValue; i += increment )
+			for ( i = overAllStart = overAllStart + increment; i != stopIndex; i += increment )
 			{
 				ILayoutItem item = layoutManager.LayoutItems[i];
 

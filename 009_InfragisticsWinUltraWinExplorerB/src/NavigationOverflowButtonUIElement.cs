@@ -1135,9 +1135,9 @@ namespace Infragistics.Win.UltraWinExplorerBar
         /// </summary>
         protected override void PositionChildElements()
         {
-            bool hasUnknownForeColor = false;
+            bool isDefaultImage = false;
             Color foreColor = Color.Empty;
-            Image image = this.GetImage(out hasUnknownForeColor, out foreColor);
+            Image image = this.GetImage(out isDefaultImage, out foreColor);
 
             if (image != null)
             {
@@ -1160,7 +1160,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 // may be but we assume that it is colored near the appropriate color.
                 imageElement.ColorMaps = null;
 
-                if (hasUnknownForeColor == false)
+                if (isDefaultImage == false)
                 {
                     Color imageTransparentColor = explorerBar != null ? explorerBar.ImageTransparentColor : Color.Transparent;
                     UltraExplorerBarUtility.ApplyTransparentColor(imageElement, imageTransparentColor);

@@ -157,8 +157,7 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport.FormulaExporting
         {
             if (hiddenWorkSheet == null)
             {
-                string hiddenWorksheetName = this.GetHiddenWorkSheetName();
-                hiddenWorkSheet = this.workbook.Worksheets.Add(hiddenWorksheetName);
+                hiddenWorkSheet = this.workbook.Worksheets.Add(this.GetHiddenWorkSheetName());
                 this.HiddenWorkSheet.DisplayOptions.Visibility = WorksheetVisibility.Hidden;
             }
 
@@ -230,9 +229,9 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport.FormulaExporting
         /// </summary>
         private int BuildHiddenWorksheetColumnInfo(UltraGridColumn column, HiddenWorksheetColumnInfo hiddenWorksheetColumnInfo, List<UltraGridRow> rows, int startRow)
         {
-            int currentRow = startRow + rows.Count;
+            int nextFreeRow = startRow + rows.Count;
 
-            for (int i = startRow; i < currentRow; i++)
+            for (int i = startRow; i < nextFreeRow; i++)
             {
                 UltraGridRow gridRow = rows[i - startRow];
 
@@ -267,7 +266,7 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport.FormulaExporting
                     hiddenWorksheetColumnInfo.MapWorkSheetCell(cellInfo, roundtripWorksheetCellCopy);
                 }                    
             }
-            return currentRow;            
+            return nextFreeRow;            
         }
 
         private string GetHiddenWorkSheetName()
