@@ -29,7 +29,7 @@ namespace Infragistics.Win.Serialization
             }
             catch
             {
-                assemblyName = "Infragistics2.Win.v16.3";
+                assemblyName = AssemblyRef.BinderAssemblyName;
             }
             // Type.GetType returns null instead of throwing when the type is missing, which the
             // check below relies on.
