@@ -112,7 +112,7 @@ namespace ZENMEREX.Tools.N6Exporter
 					// Reads exactly three characters, so an 'N' within the last two characters of
 					// the line throws from Substring rather than reaching the invalid-characters
 					// exception.
-					if (String.Equals(buffer.Substring(count, 3), LISP_NULL_VALUE))
+					if (String.Equals(buffer.Substring(count, LISP_NULL_VALUE.Length), LISP_NULL_VALUE))
 					{
 						aList.Enqueue(null);
 						count += (LISP_NULL_VALUE.Length - 1);
