@@ -439,10 +439,9 @@ public class EvernoteConverterHelper
                 return;
             }
 
-            string tempFile = anOutputFile;
             var settings = new XmlWriterSettings();
             settings.Indent = true;
-            using (XmlWriter xmlWriter = XmlWriter.Create(tempFile, settings))
+            using (XmlWriter xmlWriter = XmlWriter.Create(anOutputFile, settings))
             {
                 xmlWriter.WriteStartDocument();
                 // All folder elements are written before the classification, and that comes before
@@ -451,7 +450,7 @@ public class EvernoteConverterHelper
                 xmlWriter.WriteStartElement("NVivoImport",
                                             ConverterUtil.NIF_XML_NAMESPACE);
                 xmlWriter.WriteAttributeString("schemaVersion",
-                                               "0.5");
+                                               ConverterUtil.NVIVO_INTERCHANGE_FORMAT_SCHEMA_VERSION);
 
                 // create a dictionary for the notebooks since each note could belong to a same notebook
                 Dictionary<Notebook, string> folderIdsForNotebook = new Dictionary<Notebook, string>();
@@ -1321,14 +1320,14 @@ public class EvernoteConverterHelper
                 string targetResourceExtension;
                 if (AudioResourceTypeNeedsConversionForInterchange(resource.MimeType, out targetResourceMimeType, out targetResourceExtension))
                 {
-                    string nativeTargetExtensison = MimeToExtension(resource.MimeType);
+                    string nativeExtension = MimeToExtension(resource.MimeType);
                     string resourceName = resource.Data;
                     // The hash is taken from the original bytes before conversion, so en-media
                     // hash lookups still succeed afterwards.
                     string originalHash = ConverterUtil.GetHash(resource.Data);
                     // The decoded file has no extension. Renaming it to the native extension (for
                     // example .amr) lets the media converter recognise the format.
-                    string nativeOriginalFilePath = Path.ChangeExtension(resourceName, nativeTargetExtensison);
+                    string nativeOriginalFilePath = Path.ChangeExtension(resourceName, nativeExtension);
                     if (nativeOriginalFilePath != resourceName)
                     {
                         File.Move(resourceName, nativeOriginalFilePath);
@@ -1414,7 +1413,7 @@ public class EvernoteConverterHelper
                 using (var targetWriter = new StreamWriter(aTargetPath))
                 {
                     bool filter = false;
-                    int start = 0;
+                    int braceDepth = 0;
                     while (sourceReader.Peek() != -1)
                     {
                         // ReadLine strips the line breaks, so each line's break is written back
@@ -1422,7 +1421,7 @@ public class EvernoteConverterHelper
                         // control word.
                         string textLine = sourceReader.ReadLine();
                         // Scans character by character and tracks brace depth. Once a "{\shp" or
-                        // "{\nonshppict" group opens, start counts nested '{' up and '}' down.
+                        // "{\nonshppict" group opens, braceDepth counts nested '{' up and '}' down.
                         // When it returns to 0, the group's closing brace has been consumed and
                         // filtering stops. Characters inside the group, including both of its
                         // outer braces, are never written.
@@ -1433,28 +1432,28 @@ public class EvernoteConverterHelper
                             {
                                 if (filter)
                                 {
-                                    ++start;
+                                    ++braceDepth;
                                 }
                                 else if (textLine.Length > i + 4 && (textLine.Substring(i + 1, 4).Equals("\\shp")))
                                 {
                                     filter = true;
-                                    start = 1;
+                                    braceDepth = 1;
                                 }
                                 else if (textLine.Length > i + 11 && (textLine.Substring(i + 1, 11).Equals("\\nonshppict")))
                                 {
                                     filter = true;
-                                    start = 1;
+                                    braceDepth = 1;
                                 }
                             }
                             else if (filter && c == '}')
                             {
-                                --start;
+                                --braceDepth;
                             }
                             if (!filter)
                             {
                                 targetWriter.Write(c);
                             }
-                            else if (start == 0)
+                            else if (braceDepth == 0)
                             {
                                 filter = false;
                             }
@@ -1637,7 +1636,7 @@ public class EvernoteConverterHelper
 
         private static string ConvertEnmlEnTodoContent(string aEnmlContent, string aFolder)
         {
-            const string allowedMatch = "ZENMEREX.Tools.ImportConverters.Evernote.Image";
+            const string imageResourcePrefix = "ZENMEREX.Tools.ImportConverters.Evernote.Image";
             Regex regex = new Regex(ENML_ENTODO_PATTERN);
 
             return regex.Replace(aEnmlContent, new MatchEvaluator(aMatch =>
@@ -1648,7 +1647,7 @@ public class EvernoteConverterHelper
                         // Any match containing "true" uses the checked image. The pattern only
                         // matches the exact checked="true" and checked="false" forms.
                         string imageName = aMatch.Value.Contains("true") ? @"en_todo_checked.png" : @"en_todo_unchecked.png";
-                        string resourceName = string.Format("{0}.{1}", allowedMatch, imageName);
+                        string resourceName = string.Format("{0}.{1}", imageResourcePrefix, imageName);
                         using (var manifestImageStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
                         {
                             using (var image = Image.FromStream(manifestImageStream))
@@ -1716,8 +1715,8 @@ public class EvernoteConverterHelper
             EvernoteInterchangeInfo result = null;
             if (!string.IsNullOrEmpty(aConvertedHtml))
             {
-                bool aFatalError;
-                string tempPdf = ConvertHtmlToPdf(aConvertedHtml, aFolder, out aFatalError);
+                bool conversionWarning;
+                string tempPdf = ConvertHtmlToPdf(aConvertedHtml, aFolder, out conversionWarning);
                 if (!string.IsNullOrEmpty(aNote.NoteAttribute.SourceUrl))
                 {
                     var srcUrl = aNote.NoteAttribute.SourceUrl;
@@ -1730,7 +1729,7 @@ public class EvernoteConverterHelper
                 result = CreateEverNoteInterchangeInfo(aNote, "PDF", tempPdf, false);
                 // A warning from the HTML-to-PDF step still produces a source. The caller reports
                 // it as converted with warnings.
-                result.PdfConversionWarning = aFatalError;
+                result.PdfConversionWarning = conversionWarning;
             }
             return result;
         }
@@ -1884,21 +1883,21 @@ public class EvernoteConverterHelper
                         }
                     }
                     int previousIndex = 0;
-                    int extraNewLeningsCount = 0;
+                    int extraNewLinesCount = 0;
                     foreach (var orderedInfo in indexInfoList.Values)
                     {
-                        var resourceReplacement = string.Format(SEE_ALSO_LINK_ANCHOR_FORMAT, orderedInfo.ResourceHash);
+                        var hashMarker = string.Format(SEE_ALSO_LINK_ANCHOR_FORMAT, orderedInfo.ResourceHash);
                         // Searches from the last processed index onward. Each earlier marker has
                         // already been replaced with "[name]", so the search for this hash finds
                         // the next unprocessed occurrence.
-                        int index = textControl.Find(resourceReplacement, previousIndex, TXTextControl.FindOptions.NoMessageBox);
+                        int index = textControl.Find(hashMarker, previousIndex, TXTextControl.FindOptions.NoMessageBox);
                         if (index != -1)
                         {
-                            var resourceFind = string.Format(SEE_ALSO_LINK_ANCHOR_FORMAT, orderedInfo.Name);
+                            var nameAnchor = string.Format(SEE_ALSO_LINK_ANCHOR_FORMAT, orderedInfo.Name);
                             // Find leaves the match selected, so this overwrites the "[hash]" text
                             // with "[resource name]". The shown anchor is the readable name, and
                             // its length is what goes into the Point.
-                            textControl.Selection.Text = resourceFind;
+                            textControl.Selection.Text = nameAnchor;
                             if (index > previousIndex)
                             {
                                 // get the new line counts
@@ -1907,13 +1906,13 @@ public class EvernoteConverterHelper
                                 // Counts the line breaks between the previous anchor and this one.
                                 // Because the count is cumulative, each anchor's offset includes
                                 // every break before it.
-                                extraNewLeningsCount += selectedText.Count(c => c == '\n');
+                                extraNewLinesCount += selectedText.Count(c => c == '\n');
                                 previousIndex = index;
                             }
 
                             // add the extra new line count for the content offset since content before the link
                             // got a new line character added
-                            anchorInfoList.Add(new Point(index + extraNewLeningsCount, resourceFind.Length), orderedInfo);
+                            anchorInfoList.Add(new Point(index + extraNewLinesCount, nameAnchor.Length), orderedInfo);
                         }
                     }
 
@@ -1961,13 +1960,13 @@ public class EvernoteConverterHelper
                 // Attribute ids count only the attributes written so far, so they stay contiguous
                 // (A1 to A7) even if a key has no field id.
                 string attrId = string.Format("A{0}", aClassificationAttributeIds.Count + 1);
-                string flvaId = GetEndNoteFieldId(aClassificationAttribId);
+                string endnoteFieldId = GetEndNoteFieldId(aClassificationAttribId);
 
-                if (!string.IsNullOrEmpty(flvaId))
+                if (!string.IsNullOrEmpty(endnoteFieldId))
                 {
                     aXmlWriter.WriteStartElement("Attribute");
                     aXmlWriter.WriteAttributeString("attributeId", attrId);
-                    aXmlWriter.WriteAttributeString("endnoteId", flvaId);
+                    aXmlWriter.WriteAttributeString("endnoteId", endnoteFieldId);
                     aXmlWriter.WriteEndElement();
                     aClassificationAttributeIds.Add(aClassificationAttribId, attrId);
                 }

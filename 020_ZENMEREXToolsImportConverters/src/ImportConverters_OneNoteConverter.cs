@@ -111,7 +111,7 @@ namespace ZENMEREX.Tools.ImportConverters
             }
 
             // Folder creation stays on unless the option is given.
-            bool anCreateFolderStructureFolderStructure = true;
+            bool aCreateFolderStructure = true;
 
             
             // Iterate through options
@@ -123,7 +123,7 @@ namespace ZENMEREX.Tools.ImportConverters
                 {
                     // TryParse sets the out value to false when it fails, so any value that is not
                     // a boolean turns folder creation off.
-                    Boolean.TryParse(aOption.Value, out anCreateFolderStructureFolderStructure);
+                    Boolean.TryParse(aOption.Value, out aCreateFolderStructure);
                 }
             }
 
@@ -173,10 +173,10 @@ namespace ZENMEREX.Tools.ImportConverters
                 {
                     aXmlWriter.WriteStartDocument();
                     aXmlWriter.WriteStartElement("NVivoImport", "http://zenmerex.com.au/NVivoInterchangeFileXMLSchema.xsd");
-                    aXmlWriter.WriteAttributeString(WDP_XML_ATT_SCHEMA_VERSION, "0.5");
+                    aXmlWriter.WriteAttributeString(WDP_XML_ATT_SCHEMA_VERSION, ConverterUtil.NVIVO_INTERCHANGE_FORMAT_SCHEMA_VERSION);
 
                     // If create folder structure
-                    if (anCreateFolderStructureFolderStructure == true)
+                    if (aCreateFolderStructure == true)
                     {
                         foreach (var aCapturePackageData in aCapturePackageDataList)
                         {
@@ -480,7 +480,7 @@ namespace ZENMEREX.Tools.ImportConverters
             switch (aMetadataKey)
             {
                 case WDP_METADATA_PAGE_TITLE:
-                    fieldId = "4";
+                    fieldId = REFERENCE_FIELD_ID_TITLE;
                     break;
 
                 case WDP_METADATA_CREATED:
