@@ -28,7 +28,7 @@ namespace ZENMEREX.OneNote.AddIn
             this.myApplication = new Microsoft.Office.Interop.OneNote.ApplicationClass();
             // The handler hands back this assembly whenever a load is requested by a name starting
             // with ZENMEREX.OneNote.AddIn.v12.
-            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(ResolveEventHander);
+            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(OnAssemblyResolve);
         }
 
         #region OneNote callback
@@ -124,7 +124,7 @@ namespace ZENMEREX.OneNote.AddIn
 	        }
         }
 
-        static Assembly ResolveEventHander(object sender, ResolveEventArgs args)
+        static Assembly OnAssemblyResolve(object sender, ResolveEventArgs args)
         {
             if (args.Name.StartsWith("ZENMEREX.OneNote.AddIn.v12"))
             {

@@ -37,12 +37,12 @@ namespace ZENMEREX.OneNote.AddIn.Core
         {
             var restClient = myClientFactory.CreateClient();
 
-            UpdateResponse aUpdateResponse = null;
+            UpdateResponse theUpdateResponse = null;
 
             restClient.Authority = GetServiceURL();
             // Arguments are inserted into the path as given, so product P, version 1.0, language
             // en and platform 2 give /findproductupdateonplatform/P/1.0/en/2.
-            var p = new RestRequest
+            var request = new RestRequest
                         {
                             Path =
                                 String.Format("/findproductupdateonplatform/{0}/{1}/{2}/{3}", aProductId, aVersion, aLanguageId, aPlatformId)
@@ -53,24 +53,24 @@ namespace ZENMEREX.OneNote.AddIn.Core
             restClient.Timeout = TimeSpan.FromSeconds(20);
 
 
-            var s = restClient.Request(p);
-            if (s.StatusCode == HttpStatusCode.OK)
+            var response = restClient.Request(request);
+            if (response.StatusCode == HttpStatusCode.OK)
             {
-                if (!String.IsNullOrEmpty(s.Content))
+                if (!String.IsNullOrEmpty(response.Content))
                 {
                     // Gives null when the body is the JSON literal null or does not deserialise to
                     // an UpdateResponse.
-                    aUpdateResponse =
-                        JsonConvert.DeserializeObject(s.Content, typeof (UpdateResponse)) as UpdateResponse;
+                    theUpdateResponse =
+                        JsonConvert.DeserializeObject(response.Content, typeof (UpdateResponse)) as UpdateResponse;
                 }
                 else
                 {
-                    aUpdateResponse = new UpdateResponse();
+                    theUpdateResponse = new UpdateResponse();
                 }
             }
 
 
-            return aUpdateResponse;
+            return theUpdateResponse;
         }
 
 
@@ -82,8 +82,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
 
         public RestClient CreateClient()
         {
-            var c = new RestClient();
-            return c;
+            return new RestClient();
         }
     }
 }

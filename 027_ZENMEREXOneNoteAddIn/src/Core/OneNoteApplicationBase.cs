@@ -62,7 +62,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
         /// <summary>
         /// The section XML element;
         /// </summary>
-        private const string SECIONT_XML_ELEMENT = "Section";
+        private const string SECTION_XML_ELEMENT = "Section";
 
         /// <summary>
         /// The page XML element;
@@ -380,7 +380,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
                                                // Value throw, which aborts building the whole
                                                // model.
                                                ID = nb.Attribute(ID_ATTRIBUTE).Value,
-                                               Name = nb.Attribute(DISPLAY_NAME_ATTRIBUTE).Value, // CQ:00824170 - changed to display name
+                                               Name = nb.Attribute(DISPLAY_NAME_ATTRIBUTE).Value,
                                                Color = nb.Attribute(COLOR_ATTRIBUTE).Value,
                                                Parent = null,
                                                Sections = GetSections(aDocumentNamespace, nb),
@@ -418,7 +418,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
         /// <returns>A list of sections;</returns>
         private List<Section> GetSections(XNamespace aDocumentNamespace, XElement aParentElement)
         {
-            List<Section> result = new List<Section>(from se in aParentElement.Elements(aDocumentNamespace + SECIONT_XML_ELEMENT)
+            List<Section> result = new List<Section>(from se in aParentElement.Elements(aDocumentNamespace + SECTION_XML_ELEMENT)
                                                      select new Section
                                                      {
                                                          ID = se.Attribute(ID_ATTRIBUTE).Value,

@@ -275,8 +275,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
         {
             // Any non-empty stored response counts as an available update; its content is not
             // inspected.
-            string versionString = this.SettingsService.CheckUpdateResponse;
-            if (String.IsNullOrEmpty(versionString))
+            if (String.IsNullOrEmpty(this.SettingsService.CheckUpdateResponse))
             {
                 return false;
             }

@@ -263,8 +263,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
         private UpdateResponse CheckForVersionUpdate()
         {
             // The running assembly version is the one sent to the service.
-            var theExecAssemblyName = Assembly.GetExecutingAssembly();
-            var theVersionNumber = theExecAssemblyName.GetName().Version.ToString();
+            var theVersionNumber = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
             // Get the update from the service (product version only check)
             UpdateResponse theUpdateResponse = NCaptureServiceProxy.FindProductUpdate("NA", theVersionNumber, "en-US", NUMBER_OF_DAYS_UNTIL_NEXT_CHECK);
@@ -308,9 +307,9 @@ namespace ZENMEREX.OneNote.AddIn.Core
             internal UpdateResponse myUpdateResponse;
             internal IntPtr myWindowHandle;
             /// <summary>
-            /// -1 matches none of the dialog results, so it means no choice was made.
+            /// NO_CHOOSE matches none of the dialog results, so it means no choice was made.
             /// </summary>
-            internal int UserSelectedOption = -1; // Can't chooose -1
+            internal int UserSelectedOption = VersionUpdateForm.NO_CHOOSE;
         }
     }
 }

@@ -14,25 +14,25 @@ namespace ZENMEREX.OneNote.AddIn.Core
         {
             get
             {
-                // Get the local app data directory, and make sure we have one
-                string theLocalAppDataDir = Path.Combine(Environment.GetFolderPath(
+                // Get the roaming app data directory, and make sure we have one
+                string theSettingsDir = Path.Combine(Environment.GetFolderPath(
                                                   Environment.SpecialFolder.ApplicationData), ZENMEREX_ONENOTE_FOLDER_NAME);
                 // A failure to create the folder is ignored. The path is returned anyway, and the
                 // save and load of the settings swallow any error that follows.
-                if (!Directory.Exists(theLocalAppDataDir))
+                if (!Directory.Exists(theSettingsDir))
                 {
                     // We don't really care about errors if we can't create the directory 
                     // specified cause the caller will cope..
                     try
                     {
-                        Directory.CreateDirectory(theLocalAppDataDir);
+                        Directory.CreateDirectory(theSettingsDir);
                     }
                     catch
                     {
                     }
                 }
 
-                return theLocalAppDataDir;
+                return theSettingsDir;
             }
         }
     }

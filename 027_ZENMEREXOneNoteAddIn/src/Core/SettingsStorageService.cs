@@ -138,9 +138,7 @@ namespace ZENMEREX.OneNote.AddIn.Core
         {
             get 
             {
-                string thePath;
-                thePath = Path.Combine(myConfigurationService.ApplicationSettingsPath, APP_SETTINGS_FILE_NAME);
-                return thePath; 
+                return Path.Combine(myConfigurationService.ApplicationSettingsPath, APP_SETTINGS_FILE_NAME);
             }
         }
     }

@@ -13,10 +13,10 @@ namespace ZENMEREX.OneNote.AddIn.Utilities
 
             // Truncation runs before replacement. Each bad character becomes exactly one '~', so
             // the result never exceeds MAX_NAME_LENGTH; e.g. "a/b:c" gives "a~b~c".
-            string validaName = (aName.Length > MAX_NAME_LENGTH) ? aName.Substring(0, MAX_NAME_LENGTH) : aName;
-            for (int i = 0; i < validaName.Length; i++)
+            string truncatedName = (aName.Length > MAX_NAME_LENGTH) ? aName.Substring(0, MAX_NAME_LENGTH) : aName;
+            for (int i = 0; i < truncatedName.Length; i++)
             {
-                char nameChar = validaName[i];
+                char nameChar = truncatedName[i];
                 validName.Append(StringUtility.INVALID_NAME_CHARACTERS.Contains("" + nameChar) ? StringUtility.REPLACEMENT_CHARACTER : nameChar);
             }
 
@@ -29,10 +29,10 @@ namespace ZENMEREX.OneNote.AddIn.Utilities
 
             // The name is capped so that path, separator and name fit in 250 characters, e.g. a
             // 100-character default path leaves 149 for the name.
-            string validaName = (aName.Length > (MAX_EXPORT_NAME_LENGTH - (aDefaultPath.Length + 1))) ? aName.Substring(0, MAX_EXPORT_NAME_LENGTH - (aDefaultPath.Length + 1)) : aName;
-            for (int i = 0; i < validaName.Length; i++)
+            string truncatedName = (aName.Length > (MAX_EXPORT_NAME_LENGTH - (aDefaultPath.Length + 1))) ? aName.Substring(0, MAX_EXPORT_NAME_LENGTH - (aDefaultPath.Length + 1)) : aName;
+            for (int i = 0; i < truncatedName.Length; i++)
             {
-                char nameChar = validaName[i];
+                char nameChar = truncatedName[i];
                 validName.Append(StringUtility.INVALID_NAME_CHARACTERS.Contains("" + nameChar) ? StringUtility.REPLACEMENT_CHARACTER : nameChar);
             }
 

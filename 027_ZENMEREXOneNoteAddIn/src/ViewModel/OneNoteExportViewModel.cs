@@ -290,8 +290,7 @@ namespace ZENMEREX.OneNote.AddIn.ViewModel
                 myReadyState = SelectedPages.Any();
                 if (oldReadyState != myReadyState)
                 {
-                    bool ready = myReadyState;
-                    FireReadyStateChangedEvent(ready);
+                    FireReadyStateChangedEvent(myReadyState);
                 }
             }
         }
