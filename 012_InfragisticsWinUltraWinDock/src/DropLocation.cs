@@ -1146,9 +1146,9 @@ namespace Infragistics.Win.UltraWinDock
 									if (verticalSplit)
 									{
 										int opposingExtent = childPaneContainerSize.Width;
-										int minSize = opposingExtent / 2;
+										int maxSize = opposingExtent / 2;
 										int maxDragSize = Math.Min(this.dragPane.DisplaySize.Width,
-																	minSize);
+																	maxSize);
 
 										// Each visible pane before the insert point shifts the
 										// preview by its share of the space left after the drag
@@ -1165,8 +1165,8 @@ namespace Infragistics.Win.UltraWinDock
 									else
 									{
 										int opposingExtent = childPaneContainerSize.Height;
-										int minSize = opposingExtent / 2;
-										int maxDragSize = Math.Min(this.dragPane.DisplaySize.Height,  minSize);
+										int maxSize = opposingExtent / 2;
+										int maxDragSize = Math.Min(this.dragPane.DisplaySize.Height,  maxSize);
 										
 										int deltaOffset = (int)((((decimal)paneBefore.Size.Height) / Math.Max(visiblePaneExtent.Height,1)) *
 																(decimal)(childPaneContainerSize.Height - maxDragSize));
@@ -1428,9 +1428,9 @@ namespace Infragistics.Win.UltraWinDock
                 else
                     absSecDelta = deltaRight;
 
-                bool closerToTop = System.Math.Abs(absSecDelta) < System.Math.Abs(absMainDelta);
+                bool closerToSideEdge = System.Math.Abs(absSecDelta) < System.Math.Abs(absMainDelta);
 
-                if (closerToTop)
+                if (closerToSideEdge)
                 {
                     top = false;
                     bottom = false;
@@ -1685,8 +1685,8 @@ namespace Infragistics.Win.UltraWinDock
         {
             // The drag extent is capped at half the parent's display extent, so the parent keeps
             // at least half for its existing panes.
-            int minSize = parentDisplayExtent / 2;
-            dragPaneDisplayExtent = Math.Min(dragPaneDisplayExtent, minSize);
+            int maxSize = parentDisplayExtent / 2;
+            dragPaneDisplayExtent = Math.Min(dragPaneDisplayExtent, maxSize);
 
             double siblingProportion = (double)siblingPaneDisplayExtent / (double)parentDisplayExtent;
             int siblingNewExtent = (int)(siblingProportion * (parentDisplayExtent - dragPaneDisplayExtent));
@@ -1695,9 +1695,7 @@ namespace Infragistics.Win.UltraWinDock
             // the sibling's new extent is (200/400)*(400-200)=100, and the result is
             // 200*200/100=400. A zero sibling display extent or a zero parent extent makes
             // siblingNewExtent zero and this division throws.
-            int result = dragPaneDisplayExtent * siblingPaneExtent / siblingNewExtent;
-
-            return result;
+            return dragPaneDisplayExtent * siblingPaneExtent / siblingNewExtent;
         }
 
     }

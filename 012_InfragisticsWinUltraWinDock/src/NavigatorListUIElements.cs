@@ -139,7 +139,7 @@ namespace Infragistics.Win.UltraWinDock
 			int spacingPlusSize = itemSize.Height + this.NavigatorList.Metrics.InterItemSpacing;
 
 			int firstVisibleItemIndex = this.FirstItemIndex;
-			int lasItemIndexVisible = this.NavigatorList.LastVisibleItemIndex;
+			int lastVisibleItemIndex = this.NavigatorList.LastVisibleItemIndex;
 			int maxItemsPerColumnResolved = this.NavigatorList.MaxItemsPerColumnResolved;
 			bool hasTopArrow = this.HasScrollUpButton;
 
@@ -177,7 +177,7 @@ namespace Infragistics.Win.UltraWinDock
 		
 				// The down arrow goes directly below the last visible item. If that item is not in
 				// this column, no arrow is added here.
-				if (hasDownArrow && i == lasItemIndexVisible)
+				if (hasDownArrow && i == lastVisibleItemIndex)
 				{
 					additionalColumnElementsToDisplay.Add(this.NavigatorList.GetCachedScrollButton(this, false));
 				}
@@ -825,11 +825,11 @@ namespace Infragistics.Win.UltraWinDock
             {
 				// Column height is the item rows plus the gaps between them, plus vertical padding
 				// at the top and bottom. With height 20, spacing 2 and 10 rows, this is 22*10-2 =
-				// 218, plus 2*2 = 222. The value named columnWidth holds this height.
+				// 218, plus 2*2 = 222.
 				int columnHeight = this.PaddedItemHeight * this.NumItemsInFirstColumn - this.InterItemSpacing;
-				int columnWidth = this.VerticalItemPadding * 2 + columnHeight;
+				int paddedColumnHeight = this.VerticalItemPadding * 2 + columnHeight;
 
-				return new Size(this.PreferredColumnWidth, columnWidth);
+				return new Size(this.PreferredColumnWidth, paddedColumnHeight);
             }
         }
 		internal int HorizontalItemPadding

@@ -68,8 +68,8 @@ namespace Infragistics.Win.UltraWinDock
 				return;
 
 			// reverse-video colors
-			Pen p2 = new Pen( DrawUtility.LightLight( baseColor ) );
-			Pen p1 = new Pen( DrawUtility.DarkDark( baseColor ) );
+			Pen lightPen = new Pen( DrawUtility.LightLight( baseColor ) );
+			Pen darkPen = new Pen( DrawUtility.DarkDark( baseColor ) );
 
 			// determine line positions
 			int start = vertical ? rect.Left : rect.Top;
@@ -91,7 +91,7 @@ namespace Infragistics.Win.UltraWinDock
 				// Dark lines are inset one pixel at both ends, and light lines are shifted one
 				// pixel up or left, which gives the staggered reverse-video look.
 				bool isAltLine = ! ( x % 2 == correction );
-				Pen p = isAltLine ? p1 : p2;
+				Pen p = isAltLine ? darkPen : lightPen;
 
 				if ( vertical )
 				{
@@ -111,8 +111,8 @@ namespace Infragistics.Win.UltraWinDock
 
 			// The pens are disposed by hand, so an exception thrown while drawing would leave them
 			// for the finalizer.
-			p2.Dispose();
-			p1.Dispose();
+			lightPen.Dispose();
+			darkPen.Dispose();
 		}
 		#endregion // DrawMac9Lines
 

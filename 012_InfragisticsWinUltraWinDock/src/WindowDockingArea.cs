@@ -377,8 +377,7 @@ namespace Infragistics.Win.UltraWinDock
 			{
 				case DockStyle.Top:
 				case DockStyle.Bottom:
-                    int splitterBarWidth = this.Pane.Manager.SplitterBarWidthResolved;
-                    size.Height += splitterBarWidth;
+                    size.Height += this.Pane.Manager.SplitterBarWidthResolved;
                     break;
 				case DockStyle.Left:
 				case DockStyle.Right:
