@@ -586,24 +586,24 @@ namespace Infragistics.Win.UltraWinGrid
 					return cachedHeight;
 			}
 
-			int tmp;
+			int totalHeight;
 
-			tmp = this.Header.GetBandHeaderHeight();
+			totalHeight = this.Header.GetBandHeaderHeight();
 
 			// Without row layout the plain column header height is used; with it the preferred
 			// header layout size is used, falling back to one header line plus 4 when that size is
 			// zero and the row selector header style is separate or without header rows.
 			if ( !this.UseRowLayoutResolved )
-				tmp += this.GetColumnHeaderHeight( includeOverlappedBorders );
+				totalHeight += this.GetColumnHeaderHeight( includeOverlappedBorders );
 			else if ( this.ColHeadersVisibleInSeparateAreaResolved || this.GroupHeadersVisibleInSeparateAreaResolved )
 			{
 				if ( this.PreferredHeaderLayoutSize.Height != 0 )
-					tmp += this.PreferredHeaderLayoutSize.Height;
+					totalHeight += this.PreferredHeaderLayoutSize.Height;
 				else if ( this.RowSelectorHeaderStyleResolved == RowSelectorHeaderStyle.SeparateElementEnclosingHeaderRows			
 					|| this.RowSelectorHeaderStyleResolved == RowSelectorHeaderStyle.WithoutHeaderRows )
 				{
-					tmp += this.GetColumnHeaderHeightHelper( 1 );
-					tmp += 4;
+					totalHeight += this.GetColumnHeaderHeightHelper( 1 );
+					totalHeight += 4;
 				}
 			}
 
@@ -614,14 +614,14 @@ namespace Infragistics.Win.UltraWinGrid
 				RowLayoutStyle rowLayoutStyle = this.RowLayoutStyle;
 				if ( RowLayoutStyle.ColumnLayout != rowLayoutStyle 
 					&& RowLayoutStyle.GroupLayout != rowLayoutStyle )
-					tmp += this.GroupHeaderHeight;
+					totalHeight += this.GroupHeaderHeight;
 			}
 
 			// Only take the special row separator into account if there is already a 
 			// header present.
 			//
-			if ( tmp > 0 && this.HasSpecialRowSeparatorAfterHeaders )
-				tmp +=  this.SpecialRowSeparatorHeightResolved;
+			if ( totalHeight > 0 && this.HasSpecialRowSeparatorAfterHeaders )
+				totalHeight +=  this.SpecialRowSeparatorHeightResolved;
 
 			// Column header's height may be overridden by the synchronized minimum band headers' 
 			// heights.
@@ -635,16 +635,16 @@ namespace Infragistics.Win.UltraWinGrid
 					// it.
 					int? minHeight = grid.GetMinimumBandHeadersHeight( this );
 					if ( minHeight != null )
-						tmp = Math.Max( tmp, minHeight.Value );
+						totalHeight = Math.Max( totalHeight, minHeight.Value );
 				}
 			}
 
 			// The cached value includes the synchronized minimum and whatever
 			// includeOverlappedBorders was on the first call of the pass.
 			if ( null != viewStyle && viewStyle.FixedHeaderHeightCachingEnabled )			
-				viewStyle.TotalHeaderHeightCache[ this ] = tmp;
+				viewStyle.TotalHeaderHeightCache[ this ] = totalHeight;
 
-			return tmp;
+			return totalHeight;
 		}
 
 		#endregion GetTotalHeaderHeight 
@@ -814,13 +814,9 @@ namespace Infragistics.Win.UltraWinGrid
 				
 				if (!this.isCardLabelFontHeightCached)
 				{
-					int cardLabelHeight = 0;
-
-					cardLabelHeight = this.GetBLOverrideAppearanceFontHeight( UltraGridOverride.OverrideAppearanceIndex.Header, StyleUtils.Role.ColumnHeader, Infragistics.Win.AppStyling.RoleState.Normal );
-					
 					// cache the card label font height
 					//
-					this.cachedCardLabelFontHeight = cardLabelHeight;
+					this.cachedCardLabelFontHeight = this.GetBLOverrideAppearanceFontHeight( UltraGridOverride.OverrideAppearanceIndex.Header, StyleUtils.Role.ColumnHeader, Infragistics.Win.AppStyling.RoleState.Normal );
 
 					this.isCardLabelFontHeightCached = true;
 				}
@@ -922,8 +918,7 @@ namespace Infragistics.Win.UltraWinGrid
 			// header layout size.
 			if ( this.UseRowLayoutResolved )
 			{
-				Size headerLayoutSize = this.PreferredHeaderLayoutSize;
-				return headerLayoutSize.Height;
+				return this.PreferredHeaderLayoutSize.Height;
 			}
 			else
 			{
