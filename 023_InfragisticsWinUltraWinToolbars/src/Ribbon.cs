@@ -442,16 +442,16 @@ namespace Infragistics.Win.UltraWinToolbars
                 {
                     if ( this.minTabWidth < 0 )
                     {
-                        // The local is named height but holds a width: a 19 pixel base plus the
-                        // left and right tab borders, then scaled for touch mode.
-                        int height = 19;
+                        // The width is a 19 pixel base plus the left and right tab borders, then
+                        // scaled for touch mode.
+                        int width = 19;
 
                         UIElementBorderWidths tabBorders = ( ( RibbonTabManager ) this.ribbon.TabManager ).TabItemBorderWidths;
-                        height += tabBorders.Left + tabBorders.Right;
+                        width += tabBorders.Left + tabBorders.Right;
 
-                        height = this.ribbon.ToolbarsManager.AdjustWidthForTouchMode( height, false );
+                        width = this.ribbon.ToolbarsManager.AdjustWidthForTouchMode( width, false );
 
-                        this.minTabWidth = height;
+                        this.minTabWidth = width;
                     }
 
                     return this.minTabWidth;

@@ -380,11 +380,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
                 NavigationMenu backStageNavigationMenu = ribbon.ApplicationMenu2010.NavigationMenu;
 
-                // This local shadows the field. It holds the navigation panel width from the last
-                // PositionChildElements, so the shade matches the panel laid out there.
-                int cachedApplicationWidth = this.cachedApplicationWidth;
-
-
                 // Shifts the shade left as the backstage content scrolls. It stays at 0 when the
                 // popup is not a BackStageViewControl.
                 int backstageViewScrollPosition = (this.Ribbon.ApplicationMenu2010.BackStageMenuAgent.PopupControl as BackStageViewControl) != null
@@ -397,7 +392,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
                 Rectangle rect = this.Rect;
 
-                rect.Width = cachedApplicationWidth;
+                rect.Width = this.cachedApplicationWidth;
                 rect.X -= backstageViewScrollPosition;
 
                 // Outside Office2013, the shade starts below the caption area and to the right of

@@ -157,14 +157,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
                 // Remembers which non-text properties the caller asked for, so they can be hidden
                 // from the ribbon and restored afterwards.
-                Infragistics.Win.AppearancePropFlags temp = requestedProps & nonDefaultProps;
+                Infragistics.Win.AppearancePropFlags withheldProps = requestedProps & nonDefaultProps;
 
-                requestedProps = requestedProps & ~temp;
+                requestedProps = requestedProps & ~withheldProps;
                 // Here the ribbon can supply only font and fore colour, so the caption does not
                 // draw the caption-area background a second time.
                 ribbon.ResolveCaptionAreaAppearance(ref appearance, ref requestedProps);
                 // Requests the withheld properties again so the base call still resolves them.
-                requestedProps = requestedProps | temp;
+                requestedProps = requestedProps | withheldProps;
             }
 
 			base.InitAppearance(ref appearance, ref requestedProps);

@@ -363,7 +363,7 @@ namespace Infragistics.Win.UltraWinToolbars
             // Get the exisitng toolbar element
             ToolbarUIElement oldToolbarElement = ExtractExistingElement(this.childElementsCollection, typeof(ToolbarUIElement), true) as ToolbarUIElement;
 
-            UIElementsCollection previousElements = this.childElementsCollection;
+            UIElementsCollection oldElements = this.childElementsCollection;
             this.childElementsCollection = null;
 
             // Now clear the ChildElements collection. It will all be recreated here
@@ -444,11 +444,11 @@ namespace Infragistics.Win.UltraWinToolbars
             bool hasRestoreButton = (captionButtons & FormCaptionButtons.Restore) != 0;
             // These are exclusive 2-pixel shifts. With a restore button, caption items move down
             // 2; without one, separators move up 2.
-            int yAdjust1 = hasRestoreButton ? 2 : 0;
-            int yAdjust2 = !hasRestoreButton ? 2 : 0;
+            int captionItemsOffsetY = hasRestoreButton ? 2 : 0;
+            int separatorOffsetY = !hasRestoreButton ? 2 : 0;
 
             int xRight = 0;
-            int toolbarsCount = 0;
+            int separatorCount = 0;
 
             Rectangle rectCaptionButtons = Rectangle.Empty;
             int captionButtonsWidth = 0;
@@ -457,14 +457,13 @@ namespace Infragistics.Win.UltraWinToolbars
             if (captionButtons != 0 || ribbon?.ToolbarsManager.HasGlassArea == true)
             {
                 captionButtonsWidth = sizeCaptionButtons.Width;
-                int height2 = heightCaptionButtons;
 
                 int x = rect.Right - captionButtonsWidth;
 
                 rectCaptionButtons = new Rectangle(x,
-                    rect.Y + yAdjust1,
+                    rect.Y + captionItemsOffsetY,
                     captionButtonsWidth,
-                    height2);
+                    heightCaptionButtons);
 
                 var separator = new ToolbarSeparatorUIElement(this);
 
@@ -472,13 +471,13 @@ namespace Infragistics.Win.UltraWinToolbars
                 // subtracts its own width.
                 xRight = x = x - separatorWidth;
 
-                separator.Rect = new Rectangle(x, rect.Y - yAdjust2, separatorWidth, height);
+                separator.Rect = new Rectangle(x, rect.Y - separatorOffsetY, separatorWidth, height);
 
                 this.ChildElements.Add(separator);
 
-                // toolbarsCount counts separators, and later code multiplies it by separatorWidth
+                // separatorCount counts separators, and later code multiplies it by separatorWidth
                 // to get the width taken from the tab row.
-                toolbarsCount++;
+                separatorCount++;
             }
 
             int qatElementWidth = 0;
@@ -500,7 +499,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 // Used a flag for readability here and later in the method
                 bool isQatVisible = qatElementWidth > 0;
 
-                qatElementRect.Y = qatElementRect.Y + yAdjust1;
+                qatElementRect.Y = qatElementRect.Y + captionItemsOffsetY;
                 // The QAT rect grows upward by the caption overlap, so it extends into the caption
                 // area while its bottom stays put.
                 qatElementRect.Y -= ribbon.Metrics.QatCaptionAreaOverlapResolved;
@@ -583,7 +582,7 @@ namespace Infragistics.Win.UltraWinToolbars
                     // then shifted left by the same width, so the two don't overlap.
                     rectCustomizeElement.X = qatElementRect.X + qatElementRect.Width - rectCustomizeElement.Width;
                     rectCustomizeElement.Height = heightCaptionButtons;
-                    rectCustomizeElement.Y = rectCustomizeElement.Y + yAdjust1;
+                    rectCustomizeElement.Y = rectCustomizeElement.Y + captionItemsOffsetY;
 
                     if (rect.Width >= rectCustomizeElement.Width)
                     {
@@ -634,11 +633,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
                     xRight -= separatorWidth;
 
-                    separator.Rect = new Rectangle(xRight, rect.Y - yAdjust2, separatorWidth, height);
+                    separator.Rect = new Rectangle(xRight, rect.Y - separatorOffsetY, separatorWidth, height);
 
                     this.ChildElements.Add(separator);
  
-                    toolbarsCount++;
+                    separatorCount++;
                 }
             }
 
@@ -662,7 +661,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 toolbarRect.X = xRight - width;
                 toolbarRect.Width = width;
                 toolbarRect.Height = heightCaptionButtons;
-                toolbarRect.Y = toolbarRect.Y + yAdjust1;
+                toolbarRect.Y = toolbarRect.Y + captionItemsOffsetY;
 
                 xRight -= width;
 
@@ -673,11 +672,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
                 xRight -= separatorWidth;
 
-                separator.Rect = new Rectangle(xRight, rect.Y - yAdjust2, separatorWidth, height);
+                separator.Rect = new Rectangle(xRight, rect.Y - separatorOffsetY, separatorWidth, height);
 
                 this.ChildElements.Add(separator);
                 
-                toolbarsCount++;
+                separatorCount++;
             }
 
             #endregion //TabItemToolbar
@@ -686,7 +685,6 @@ namespace Infragistics.Win.UltraWinToolbars
             // now that we have removed all the space that is available for caption buttons
             // and toolbars, we can position the caption buttons, the itemtoolbar was already taken care of above
             // 
-            UIElementsCollection oldElements = previousElements;
             // Buttons are placed right to left in call order: close, maximize, restore, minimize,
             // feedback, then context help. Each call returns the rect narrowed by that button.
             if (captionButtons != 0)
@@ -765,7 +763,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 // Create a CaptionAreaUIElement for the formating and positioning.
                 var captionArea = new CaptionAreaUIElement(this);
                 // This should be the width of the ribbon minus all the special areas and caption buttons.
-                int areaWidth = rect.Width - width - captionButtonsWidth - qatElementWidth - (toolbarsCount * separatorWidth) - Ribbon.RibbonMetrics.ApplicationMenuButtonSize.Width;
+                int areaWidth = rect.Width - width - captionButtonsWidth - qatElementWidth - (separatorCount * separatorWidth) - Ribbon.RibbonMetrics.ApplicationMenuButtonSize.Width;
                 // Set the rect so that it starts in the leftover area and works it's way to the right.
                 captionArea.Rect = new Rectangle(rect.X + Ribbon.RibbonMetrics.ApplicationMenuButtonSize.Width, rect.Y, areaWidth, height);
                 this.ChildElements.Add(captionArea);
@@ -788,7 +786,7 @@ namespace Infragistics.Win.UltraWinToolbars
                     rectArea.X += ribbon.TabItemElementHorizontalInsetLeft;
                     // Tab row width is what is left after the insets, caption buttons, QAT plus
                     // customize button, tab item toolbar, and one separator per counted toolbar.
-                    rectArea.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + captionButtonsWidth + qatElementWidth + (ribbon.IsTabItemToolbarVisible ? width : 0) + (toolbarsCount * separatorWidth);
+                    rectArea.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + captionButtonsWidth + qatElementWidth + (ribbon.IsTabItemToolbarVisible ? width : 0) + (separatorCount * separatorWidth);
 
                     int widthForFalseTabItemHitTest = rectArea.Width;
 

@@ -399,7 +399,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 typeof( ToolbarUIElement ), 
                 true ) as ToolbarUIElement;
 
-            UIElementsCollection previousElements = this.childElementsCollection;
+            UIElementsCollection oldElements = this.childElementsCollection;
             this.childElementsCollection = null;
 
             this.ChildElements.Clear();
@@ -498,9 +498,8 @@ namespace Infragistics.Win.UltraWinToolbars
                  ( null != ribbon && ribbon.ToolbarsManager.HasGlassArea == true ) )				
             {
                 buttonsWidth = captionButtonsSize.Width;
-                int buttonsHeight = captionButtonHeight;
                 rightX = workRect.Right - buttonsWidth;
-                captionRect = new System.Drawing.Rectangle( rightX, workRect.Y + restoreCloseOffsetY, buttonsWidth, buttonsHeight );
+                captionRect = new System.Drawing.Rectangle( rightX, workRect.Y + restoreCloseOffsetY, buttonsWidth, captionButtonHeight );
 
                 if (!isOffice2013StyleBackStageOpen || ribbon.IsQatAboveRibbon)
                 {
@@ -516,24 +515,24 @@ namespace Infragistics.Win.UltraWinToolbars
             }
             
             // ADD THE QUICK ACCESS TOOLBAR IF IT EXISTS
-            int minimumHeight = 0;
+            int qatWidth = 0;
 
             if (ribbon.IsQatAboveRibbon && !ribbon.IsOffice2013StyleBackStageOpen )
             {
                 bool qatAdded = false;
 
-                //Obtain QAT Height               
-                minimumHeight = ribbon.Metrics.QatExtentOnTop;
+                //Obtain QAT width               
+                qatWidth = ribbon.Metrics.QatExtentOnTop;
 
                 Rectangle newQatRect = workRect;
-                newQatRect.X = rightX - minimumHeight;
+                newQatRect.X = rightX - qatWidth;
 
-                newQatRect.Width = minimumHeight;
+                newQatRect.Width = qatWidth;
 
                 newQatRect.Height = captionButtonHeight;
                 // The QAT element is added only when its extent is positive. Its space and the
                 // customize button are still accounted for when the extent is zero.
-                bool containsNavPaneAndRibbonSubItems =  minimumHeight > 0;
+                bool containsNavPaneAndRibbonSubItems =  qatWidth > 0;
                 
                 newQatRect.Y += restoreCloseOffsetY;
                 // Y moves up and Height grows by the same amount, so the bottom edge stays put.
@@ -570,10 +569,10 @@ namespace Infragistics.Win.UltraWinToolbars
                 }
 
                 // If the entire width of the QAT can't fit, do not add it
-                if (minimumHeight <= workRect.Width)
+                if (qatWidth <= workRect.Width)
                 {
                     qatAdded = true;
-                    rightX -= minimumHeight;
+                    rightX -= qatWidth;
 
                     QatAreaElement.Rect = newQatRect;
                     if ( containsNavPaneAndRibbonSubItems )
@@ -617,7 +616,7 @@ namespace Infragistics.Win.UltraWinToolbars
                     if ( workRect.Width >= customizeElementRect.Width )
                     {
 						rightX -= customizeElementRect.Width;
-						minimumHeight += customizeElementRect.Width;
+						qatWidth += customizeElementRect.Width;
 
 						Rectangle qatRect = QatAreaElement.Rect;
 						// The QAT is shifted left by the customize width so the button takes the
@@ -692,8 +691,6 @@ namespace Infragistics.Win.UltraWinToolbars
                 }
             }
 
-            UIElementsCollection oldElements = previousElements;
-
             if ( formCaptionButtons != FormCaptionButtons.None )
             {
                 bool containsClose         = (formCaptionButtons & FormCaptionButtons.Close      ) != 0;
@@ -757,7 +754,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 int captionWidth = workRect.Width
                     - tabItemToolbarWidth
                     - buttonsWidth
-                    - minimumHeight
+                    - qatWidth
                     - ( separatorCount * toolbarSeparatorWidth )
                     - Ribbon.RibbonMetrics.ApplicationMenuButtonSize.Width;
 
@@ -781,7 +778,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 // The tab row gets what the right-hand items leave over. Example: width 800,
                 // insets 4 + 4, buttons 138, QAT 120, two separators of 6 gives 800 - 8 - 138 -
                 // 120 - 12 = 522.
-                r.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + buttonsWidth + minimumHeight + separatorCount * toolbarSeparatorWidth
+                r.Width -= ribbon.TabItemElementHorizontalInsetLeft + ribbon.TabItemElementHorizontalInsetRight + buttonsWidth + qatWidth + separatorCount * toolbarSeparatorWidth
                     + ( ribbon.IsTabItemToolbarVisible ? tabItemToolbarWidth : 0 );
                 
                 int defaultWidth = r.Width;
@@ -790,11 +787,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
                 if (ribbon.TabManager.VisibleTabRowCount > 0)
                 {
-                    int h = ribbon.Metrics.MaxAvailableTabAreaSize.Width;
+                    int maxTabAreaWidth = ribbon.Metrics.MaxAvailableTabAreaSize.Width;
                     // The content may be wider than the pager but never narrower, so the pager can
                     // scroll it. Example: pager 522 and max available 640 gives 640; max 400 gives
                     // 522. With no visible tab rows the content keeps the pager width.
-                    r.Width = h < defaultWidth ? defaultWidth : h;
+                    r.Width = maxTabAreaWidth < defaultWidth ? defaultWidth : maxTabAreaWidth;
                 }
                 this.TabItemAreaElement.Rect = r; 
 

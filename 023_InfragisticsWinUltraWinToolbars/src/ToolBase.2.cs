@@ -1718,8 +1718,7 @@ namespace Infragistics.Win.UltraWinToolbars
             get
             {
 				// True only when this tool itself holds the customize settings.
-				ToolBase toolWithCustom = this.ToolWithCustomizeSettings;
-				return toolWithCustom == this;
+				return this.ToolWithCustomizeSettings == this;
             }
         }
 
