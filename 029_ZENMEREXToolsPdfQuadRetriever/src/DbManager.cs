@@ -142,12 +142,12 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
                 {
                     while (reader.Read())
                     {
-                        string aGuid = reader.GetString(0);
+                        string referenceId = reader.GetString(0);
                         int anOffset = reader.GetInt32(1);
                         int aLength = reader.GetInt32(2);
 
                         TextRange aTextRange = new TextRange(anOffset, aLength);
-                        aTextRanges.Add(aGuid, aTextRange);
+                        aTextRanges.Add(referenceId, aTextRange);
                     }
                 }
             }

@@ -17,7 +17,7 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
         public static SafeTokenHandle GetUserToken(String anAccountName, String aPassword)
         {
             int i = anAccountName.IndexOf('\\');
-            string user = anAccountName.Substring (0, i);
+            string accountDomain = anAccountName.Substring (0, i);
             string username = anAccountName.Substring (i + 1, anAccountName.Length -i - 1);
                 
             SafeTokenHandle safeTokenHandle;
@@ -27,13 +27,13 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
             // The same domain as the current user gets an interactive logon. Any other domain gets
             // a new-credentials logon, where the given credentials are used only for outbound
             // network access.
-            if (user.Equals(domain, StringComparison.CurrentCultureIgnoreCase))
+            if (accountDomain.Equals(domain, StringComparison.CurrentCultureIgnoreCase))
             {
-                LogonUser(username, user, aPassword, LOGON32_LOGON_INTERACTIVE, LOGON32_PROVIDER_DEFAULT, out safeTokenHandle);
+                LogonUser(username, accountDomain, aPassword, LOGON32_LOGON_INTERACTIVE, LOGON32_PROVIDER_DEFAULT, out safeTokenHandle);
             }
             else
             {
-                LogonUser(username, user, aPassword, LOGON32_LOGON_NEW_CREDENTIALS, LOGON32_PROVIDER_DEFAULT, out safeTokenHandle);
+                LogonUser(username, accountDomain, aPassword, LOGON32_LOGON_NEW_CREDENTIALS, LOGON32_PROVIDER_DEFAULT, out safeTokenHandle);
             }
 
             return safeTokenHandle;

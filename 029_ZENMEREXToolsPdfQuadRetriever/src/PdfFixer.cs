@@ -323,12 +323,12 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
                              * We don't support hyphenation overlapping pages yet, so we shouldn't
                              * add any end of paragraphs or boundaries to the map to worry about.
                              **/
-                            int puuId = (aMap.Count / 2) + 1;
-                            int hifLen = "- ".Length;
+                            int hyphenPairId = (aMap.Count / 2) + 1;
+                            int hyphenSepLength = "- ".Length;
                             int nextPosLen = " ".Length;
                             
-                            aMap.Add(currModifiedPlaintextOffset - hifLen, -((2 * puuId) - 1));
-                            aMap.Add(currModifiedPlaintextOffset - nextPosLen, -(2 * puuId));
+                            aMap.Add(currModifiedPlaintextOffset - hyphenSepLength, -((2 * hyphenPairId) - 1));
+                            aMap.Add(currModifiedPlaintextOffset - nextPosLen, -(2 * hyphenPairId));
                             // Drops the last character and adds no separator, so the word joins
                             // the next line's first word.
                             pageText.Append(wordChars.Substring(0, stringLength - 1));
@@ -397,8 +397,8 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
             myPdf.PlainText = pdfText.ToString();
 
             myPdf.ParagraphList = new List<TextParagraph>();
-            TextParagraph pararagraph = new TextParagraph();
-            pararagraph.StartPosition = 0;
+            TextParagraph paragraph = new TextParagraph();
+            paragraph.StartPosition = 0;
 
             int nChars = myPdf.PlainText.Length;
             for (int i = 0; i < nChars ; ++i)
@@ -407,23 +407,23 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
                 // "ab\r\ncd" gives start 0 with length 4, then start 4 with length 2.
                 if (pdfText[i] == '\n')
                 {
-                    pararagraph.Length = i - pararagraph.StartPosition + 1;
-                    myPdf.ParagraphList.Add(pararagraph);
-                    pararagraph = new TextParagraph();
-                    pararagraph.StartPosition = i + 1;
+                    paragraph.Length = i - paragraph.StartPosition + 1;
+                    myPdf.ParagraphList.Add(paragraph);
+                    paragraph = new TextParagraph();
+                    paragraph.StartPosition = i + 1;
                 }
             }
 
             // Add remaining partial paragraph
-            if (pararagraph.StartPosition < nChars)
+            if (paragraph.StartPosition < nChars)
             {
-                pararagraph.Length = nChars - pararagraph.StartPosition;
-                myPdf.ParagraphList.Add(pararagraph);
+                paragraph.Length = nChars - paragraph.StartPosition;
+                myPdf.ParagraphList.Add(paragraph);
 
                 // Only the trailing paragraph adds boundaries. Each page start and end is then
                 // added once.
-                aBoundaries.Add(pararagraph.StartPosition);
-                aBoundaries.Add(pararagraph.StartPosition + pararagraph.Length - 1);
+                aBoundaries.Add(paragraph.StartPosition);
+                aBoundaries.Add(paragraph.StartPosition + paragraph.Length - 1);
             }
 
             foreach (var page in myPdf.Pages)

@@ -125,7 +125,7 @@ namespace ZENMEREX.Tools.PdfQuadRetriever
                 dbManager.CloseDb();
             }
 
-            return 0;
+            return EXITCODE_OK;
         }
 
         /// <summary>

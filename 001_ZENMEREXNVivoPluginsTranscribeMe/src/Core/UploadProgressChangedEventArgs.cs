@@ -42,9 +42,7 @@ namespace ZENMEREX.NVivo.Plugins.TranscribeMe.Interface.Core
                 // Seconds left are the bytes remaining divided by Speed, so Speed is read as bytes
                 // per second. A speed of zero counts as 1. For example, 5,000,000 bytes left at
                 // 250,000 gives 20 seconds, and fractions are cut off.
-                var timeRemaining = new TimeSpan(0, 0, (int)((TotalBytesToSend - myBytesSent) / (mySpeed == 0 ? 1 : mySpeed)));
-
-                return timeRemaining;
+                return new TimeSpan(0, 0, (int)((TotalBytesToSend - myBytesSent) / (mySpeed == 0 ? 1 : mySpeed)));
             }
         }
 

@@ -117,9 +117,9 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
                         // comparison below fails.
                         if (null != oReturn["ExecutablePath"] && Path.GetFileName(oReturn["ExecutablePath"].ToString()).ToLower() == "explorer.exe")
                         {
-                            string[] abc = new string[2];
-                            oReturn.InvokeMethod("GetOwner", abc);
-                            strUserName = string.IsNullOrEmpty(abc[1]) ? abc[0] : abc[1] + "\\" + abc[0];
+                            string[] ownerInfo = new string[2];
+                            oReturn.InvokeMethod("GetOwner", ownerInfo);
+                            strUserName = string.IsNullOrEmpty(ownerInfo[1]) ? ownerInfo[0] : ownerInfo[1] + "\\" + ownerInfo[0];
                             break;
                         }
 
@@ -337,20 +337,20 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
         /// </summary>
         private static bool WaitForDeletion(string directoryName)
         {
-            bool directoryExists = false;
+            bool directoryDeleted = false;
             int totalTimeCounter = MAX_LOOP_COUNT;
 
             do
             {
-                directoryExists = !Directory.Exists(directoryName);
+                directoryDeleted = !Directory.Exists(directoryName);
 
                 Thread.Sleep(MAX_LOOP_COUNT);
 
                 totalTimeCounter += MAX_LOOP_COUNT;
             }
-            while (!directoryExists && totalTimeCounter < 2000);
+            while (!directoryDeleted && totalTimeCounter < 2000);
 
-            return directoryExists;
+            return directoryDeleted;
         }
 
         /// <summary>
