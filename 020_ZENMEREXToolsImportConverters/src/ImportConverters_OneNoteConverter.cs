@@ -329,12 +329,6 @@ namespace ZENMEREX.Tools.ImportConverters
         /// <returns></returns>
         private List<SourceMetadata> ParseManifest(XmlReader anXmlReader, string anInputFile)
         {
-            string aPageName = null;
-            string aLongPageName = null;
-            string aWDPArchivePath = null;
-            DateTime aLastModified = DateTime.MinValue;
-            bool aHasAttachments = false;
-
             anXmlReader.ReadStartElement(NVOZ_XML_MANIFEST_ROOT);
             anXmlReader.MoveToContent();
 
@@ -357,11 +351,11 @@ namespace ZENMEREX.Tools.ImportConverters
             // Read pages into linked source elements
             while (anXmlReader.NodeType == XmlNodeType.Element && anXmlReader.Name == NVOX_XML_MANIFEST_PAGE)
             {
-                aPageName = null;
-                aLongPageName = null;
-                aWDPArchivePath = null;
-                aLastModified = DateTime.MinValue;
-                aHasAttachments = false;
+                string aPageName = null;
+                string aLongPageName = null;
+                string aWDPArchivePath = null;
+                DateTime aLastModified = DateTime.MinValue;
+                bool aHasAttachments = false;
 
                 // Get attribute - _before_ we move into the child elements
                 if (anXmlReader.MoveToAttribute(NVOX_XML_MANIFEST_HAS_ATTACHMENTS))
