@@ -79,5 +79,23 @@ namespace Tests
 
             Assert.Equal(1, ProgramRunner.Run(Exe, "only-one-argument").ExitCode);
         }
+
+        [Fact]
+        public void DocumentDatesAreLispUniversalSecondsShownInLocalTime()
+        {
+            // 3700000000 seconds after 1900-01-01 UTC is 2017-04-01 01:46:40 UTC, in London's summer time.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/London");
+            try
+            {
+                var (exit, project) = Export(Path.Combine(Data, "Sample.nvp"), Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"));
+                var interview = project.Elements(Ns + "document").Single(d => (string)d.Attribute("docID") == "D1");
+                Assert.Equal((0, "2017-04-01T02:46:40"), (exit, Text(interview, "creationDate")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+            }
+        }
     }
 }

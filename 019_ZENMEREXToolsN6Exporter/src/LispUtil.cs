@@ -141,10 +141,10 @@ namespace ZENMEREX.Tools.N6Exporter
 		public static DateTime ConvertLispUTC(long aUTC)
 		{
 			DateTime aDT = new DateTime(1900, 1, 1, 0, 0, 0);
-			// The 1900 epoch is shifted to local time first, then the Lisp seconds are added, so
-			// the offset used is the one for the epoch, not for the resulting date.
-			aDT = aDT.ToLocalTime();
+			// The Lisp seconds count from 1900 in UTC; the sum is shifted to local time with the
+			// offset of the resulting date.
 			aDT = aDT.AddSeconds(aUTC);
+			aDT = aDT.ToLocalTime();
 			return aDT;
 		}
 
