@@ -580,10 +580,13 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
             var serviceExePath = GetServiceExePath(aService);
 
             // Takes the first folder after "Microsoft SQL Server\". For example, "...\Microsoft
-            // SQL Server\MSSQL10_50.X\MSSQL\Binn\sqlservr.exe" gives "MSSQL10_50.X".
-            var possibleMssqlPath = serviceExePath.Substring(serviceExePath.IndexOf(@"Microsoft SQL Server\", StringComparison.Ordinal) + @"Microsoft SQL Server\".Length);
+            // SQL Server\MSSQL10_50.X\MSSQL\Binn\sqlservr.exe" gives "MSSQL10_50.X". A path
+            // outside that folder, or an empty one, gives an empty folder name.
+            var sqlServerFolderIndex = serviceExePath.IndexOf(@"Microsoft SQL Server\", StringComparison.Ordinal);
+            var possibleMssqlPath = sqlServerFolderIndex < 0 ? string.Empty : serviceExePath.Substring(sqlServerFolderIndex + @"Microsoft SQL Server\".Length);
 
-            possibleMssqlPath = possibleMssqlPath.Substring(0, possibleMssqlPath.IndexOf(@"\", StringComparison.Ordinal));
+            var folderEndIndex = possibleMssqlPath.IndexOf(@"\", StringComparison.Ordinal);
+            possibleMssqlPath = folderEndIndex < 0 ? possibleMssqlPath : possibleMssqlPath.Substring(0, folderEndIndex);
 
             // Instance folders are named like their registry subkeys, so the folder name can be
             // passed straight to the version lookup.
@@ -632,7 +635,7 @@ namespace ZENMEREX.Tools.SQLRepair.Business.Helpers
                 return imagePath;
             }
 
-            imagePath = serviceRegKey.GetValue("ImagePath").ToString();
+            imagePath = Convert.ToString(serviceRegKey.GetValue("ImagePath"));
 
             serviceRegKey.Close();
 
